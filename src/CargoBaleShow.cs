@@ -1,0 +1,148 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+/// <summary>
+/// Keeps one spawned bale object for each hay or straw bale in the attached tool's cargo, parents
+/// it under a show point, and registers it with the loader.
+/// </summary>
+public class CargoBaleShow : MonoBehaviour {
+
+	public BaleLoader loader;
+	private List<GameObject> balesGO = new List<GameObject>();
+	public Transform[] showElements;
+	public FarmProduct hayBale;
+	public FarmProduct strawBale;
+    private FieldTool tool;
+	
+	private void OnEnable(){
+		EventsManager.OnVehicleCapacityChange += OnCapacityUpdate;
+        tool = gameObject.GetComponent<FieldTool>();
+		UpdateCargo();
+	}
+	private void OnDisable(){
+		EventsManager.OnVehicleCapacityChange -= OnCapacityUpdate;
+	}
+
+	/// <summary>
+	/// Refreshes only while the tool is hitched to the player's active vehicle; the equipment
+	/// argument is not checked.
+	/// </summary>
+	private void OnCapacityUpdate(FarmEquipment equipment){
+        if(tool.connectedVehicle == Player.GetInstance().activeVehicle)
+            UpdateCargo();
+	}
+
+	/// <summary>
+	/// Bales alternate between the first two show points: with 3 bales already shown, the next one
+	/// goes under showElements[1].
+	/// </summary>
+	public void AddBale(FarmProduct product){
+		int idx = balesGO.Count;
+		GameObject newBale;
+
+		if (product == hayBale) {
+			newBale = (GameObject)Instantiate (Plants.GetInstance ().grassBaleObject, showElements [idx % 2].position, showElements [idx % 2].rotation);
+		} else {
+			newBale = (GameObject)Instantiate (Plants.GetInstance ().baleObject, showElements [idx % 2].position, showElements [idx % 2].rotation);
+		}
+
+        newBale.transform.parent = showElements[idx%2];
+		balesGO.Add (newBale);
+
+
+		BaleLoader.BaleLoad newBaleLoad = new BaleLoader.BaleLoad();
+		newBaleLoad.bale = newBale.GetComponent<Bale>();
+		newBaleLoad.isActive = false;
+		newBaleLoad.isLoaded = false;
+		newBaleLoad.isLoading = false;
+		newBaleLoad.isMoving = false;
+		newBaleLoad.currentPosition = idx%2;
+
+
+        loader.balesCargo.Add(newBaleLoad);
+	}
+	
+	/// <summary>
+	/// Grows or shrinks balesGO to match the bale amount in cargo. Hay and straw share one list, so
+	/// each amount is compared with the total shown, not a per-kind count.
+	/// </summary>
+	private void UpdateCargo(){
+		// towary w ciezarowce
+		
+		List<CargoProduct> cargo = tool.GetCargo();
+		int idx = 0;
+		foreach(CargoProduct c in cargo)
+		{
+			
+			if(c.farmProdut == hayBale){
+				if(c.amount>balesGO.Count){
+					int before = balesGO.Count;
+					
+					// idx advances once per new bale, so showElements needs at least as many
+					// entries as bales added in one call.
+					for(int i = before; i<c.amount; i++){
+						GameObject newBale = (GameObject)Instantiate(Plants.GetInstance().grassBaleObject,showElements[idx].position,showElements[idx].rotation);
+						newBale.transform.parent = showElements[idx];
+						balesGO.Add(newBale);
+
+                        BaleLoader.BaleLoad newBaleLoad = new BaleLoader.BaleLoad();
+                        newBaleLoad.bale = newBale.GetComponent<Bale>();
+                        newBaleLoad.isActive = false;
+                        newBaleLoad.isLoaded = false;
+                        newBaleLoad.isLoading = false;
+                        newBaleLoad.isMoving = false;
+                        newBaleLoad.currentPosition = before % 2;
+
+
+                        loader.balesCargo.Add(newBaleLoad);
+
+						idx++;
+					}
+				}else{
+					int last = balesGO.Count;
+					// Destroys from the end down to c.amount so earlier indices stay valid while
+					// removing.
+					for(int i = last ; i>c.amount ; i--){
+						Destroy(balesGO[i - 1]);
+						balesGO.RemoveAt(i - 1);
+					}
+				}
+			}
+
+
+			if(c.farmProdut == strawBale){
+				if(c.amount>balesGO.Count){
+					int before = balesGO.Count;
+					for(int i = before; i<c.amount; i++){
+						GameObject newBale = (GameObject)Instantiate(Plants.GetInstance().baleObject,showElements[idx].position,showElements[idx].rotation);
+						newBale.transform.parent = showElements[idx];
+						balesGO.Add(newBale);
+
+
+                        BaleLoader.BaleLoad newBaleLoad = new BaleLoader.BaleLoad();
+                        newBaleLoad.bale = newBale.GetComponent<Bale>();
+                        newBaleLoad.isActive = false;
+                        newBaleLoad.isLoaded = false;
+                        newBaleLoad.isLoading = false;
+                        newBaleLoad.isMoving = false;
+                        newBaleLoad.currentPosition = before % 2;
+
+
+                        loader.balesCargo.Add(newBaleLoad);
+
+						idx++;
+					}
+				}else{
+					int last = balesGO.Count;
+					for(int i = last ; i>c.amount ; i--){
+						Destroy(balesGO[i - 1]);
+						balesGO.RemoveAt(i - 1);
+					}
+				}
+			}
+
+
+		}
+		
+	}
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+using QuareVik;
+using UnityEngine.Events;
+
+/// <summary>
+/// Asset holding the text of a local notification.
+/// </summary>
+public class LocalNotification : ScriptableObject
+{
+    public string text;
+}
