@@ -154,6 +154,21 @@ public class FarmBuildingUpgrade : Inapp
     }
 
     /// <summary>
+    /// True once a level, or the single step, has been bought for the current slot.
+    /// </summary>
+    public bool unlocked
+    {
+        get
+        {
+            if (hasLevels)
+            {
+                return GetCurrentLevel() > 0;
+            }
+            return IsActive();
+        }
+    }
+
+    /// <summary>
     /// Past the last level, and for single-step upgrades, the base coin price is charged.
     /// </summary>
     public int GetPrice()

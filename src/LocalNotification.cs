@@ -1,5 +1,4 @@
 using UnityEngine;
-using QuareVik;
 using UnityEngine.Events;
 
 /// <summary>

@@ -14,7 +14,7 @@ public class PlowTool : Tool
         {
             if (restrict)
             {
-                if (plant.currentData.plantType != Plant.PlantTypes.EMPTY && plant.currentData.plantStage > 0)
+                if (plant.currentData.plantType != Plant.PlantTypes.NOTHING && plant.currentData.plantStage > 0)
                 {
                     plant.PlowPlant();
                 }

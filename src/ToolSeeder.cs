@@ -35,7 +35,7 @@ public class ToolSeeder : Tool
     {
         if (equipment.isActive)
         {
-            if (plant.currentData.plantStage == 0 && plant.currentData.plantType == Plant.PlantTypes.EMPTY)
+            if (plant.currentData.plantStage == 0 && plant.currentData.plantType == Plant.PlantTypes.NOTHING)
             {
                 CargoProduct product = null;
                 // Every cargo entry with stock seeds the tile in turn, so the last entry decides
@@ -89,7 +89,7 @@ public class ToolSeeder : Tool
                             FarmBuildingUpgrade upgrade = FarmBuildingUpgrade.GetUpgrade("AIAutoSeeds");
                             if (upgrade.IsActive())
                             {
-                                if (aiTakeBuilding != null && currentPlantType != Plant.PlantTypes.EMPTY)
+                                if (aiTakeBuilding != null && currentPlantType != Plant.PlantTypes.NOTHING)
                                 {
                                     BuildingProduct bp = aiTakeBuilding.GetProduct(lastUsedSeed);
                                     // AI refills in fixed batches of 100 and needs strictly more

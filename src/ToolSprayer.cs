@@ -33,7 +33,7 @@ public class ToolSprayer : Tool
         if (equipment.isActive)
         {
             CargoProduct product = null;
-            if ((plant.currentData.plantStage >= 0 && plant.currentData.plantStage < 4) && plant.currentData.plantType != Plant.PlantTypes.EMPTY && !plant.currentData.isFertilized)
+            if ((plant.currentData.plantStage >= 0 && plant.currentData.plantStage < 4) && plant.currentData.plantType != Plant.PlantTypes.NOTHING && !plant.currentData.isFertilized)
             {
                 // Both products are consumed from each entry that matches; fertilizing happens
                 // once regardless.

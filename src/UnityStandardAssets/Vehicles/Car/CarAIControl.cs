@@ -62,7 +62,7 @@ namespace UnityStandardAssets.Vehicles.Car
         private void FixedUpdate()
         {
             
-            if(!vehicle.aiControler) { return; }
+            if(!vehicle.isAIController) { return; }
 
             if (m_Target)
             {

@@ -1,0 +1,79 @@
+// Stand-in for Unity's UnityEngine.Object: names, Unity's null semantics for destroyed objects, Instantiate, Destroy, FindObjectOfType.
+using System;
+
+namespace UnityEngine
+{
+	public class Object
+	{
+		static int s_NextId;
+		internal readonly int m_InstanceID = ++s_NextId;
+		string m_Name = "";
+		internal bool m_Destroyed;
+
+		public string name
+		{
+			get
+			{
+				Component c = this as Component;
+				if (c != null) return c.m_GameObject != null ? c.m_GameObject.name : "";
+				return m_Name;
+			}
+			set
+			{
+				Component c = this as Component;
+				if (c != null) { if (c.m_GameObject != null) c.m_GameObject.name = value; }
+				else m_Name = value;
+			}
+		}
+
+		public int GetInstanceID() { return m_InstanceID; }
+
+		// A destroyed object compares equal to null, as in Unity.
+		static bool Same(Object a, Object b)
+		{
+			bool aNull = (object)a == null, bNull = (object)b == null;
+			if (aNull && bNull) return true;
+			if (bNull) return a.m_Destroyed;
+			if (aNull) return b.m_Destroyed;
+			return ReferenceEquals(a, b);
+		}
+
+		public static bool operator ==(Object a, Object b) { return Same(a, b); }
+		public static bool operator !=(Object a, Object b) { return !Same(a, b); }
+		public static implicit operator bool(Object o) { return (object)o != null && !o.m_Destroyed; }
+
+		public override bool Equals(object other)
+		{
+			Object o = other as Object;
+			if ((object)o == null && other != null) return false;
+			return Same(this, o);
+		}
+
+		public override int GetHashCode() { return m_InstanceID; }
+		public override string ToString() { return name + " (" + GetType().FullName + ")"; }
+
+		public static Object Instantiate(Object original) { return Cloner.Clone(original, null, null); }
+		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) { return Cloner.Clone(original, position, rotation); }
+		public static T Instantiate<T>(T original) where T : Object { return (T)Cloner.Clone(original, null, null); }
+		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object { return (T)Cloner.Clone(original, position, rotation); }
+
+		// Takes effect at the end of the current frame (outside a frame: at the end of the next one).
+		public static void Destroy(Object obj) { Host.QueueDestroy(obj); }
+		public static void DestroyImmediate(Object obj) { Host.DestroyNow(obj); }
+
+		// First object of that type on an object active in hierarchy (creation order), else a loaded ScriptableObject.
+		public static T FindObjectOfType<T>() where T : Object
+		{
+			foreach (GameObject go in Host.objects.ToArray())
+			{
+				if (go.m_Destroyed || !go.activeInHierarchy) continue;
+				if (go is T) return (T)(Object)go;
+				foreach (Component c in go.m_Components)
+					if (c is T && !c.m_Destroyed) return (T)(Object)c;
+			}
+			foreach (ScriptableObject so in Host.scriptables)
+				if (so is T && !so.m_Destroyed) return (T)(Object)so;
+			return null;
+		}
+	}
+}
