@@ -17,6 +17,7 @@ public class BarnTrigger : BuildingTrigger
     public override void TriggerEnter(Vehicle currentVehicle)
     {
         _currentVehicle = currentVehicle;
+        _currentProduct = null;
 
         // When ShowUnload returns a list, the unload button is shown and no loading starts.
         List<FarmProduct> products = this.ShowUnload();
@@ -31,8 +32,6 @@ public class BarnTrigger : BuildingTrigger
                 }
             }
 
-            // _currentProduct keeps its value from earlier entries, so a later visit may load it
-            // again even if no product matches now.
             if (_currentProduct)
             {
                 StartCoroutine("Load");

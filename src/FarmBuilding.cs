@@ -50,10 +50,10 @@ public class FarmBuilding : ScriptableObject
     }
 
     /// <summary>
-    /// A ScriptableObject never receives Start, so the capacity flag is only refreshed through the
-    /// coin-change event.
+    /// A ScriptableObject never receives Start, so the flag is first set here and then refreshed
+    /// through the coin-change event.
     /// </summary>
-    void Start()
+    void Awake()
     {
         CheckUpgrades();
     }

@@ -317,8 +317,8 @@ public abstract class FarmEquipment : MonoBehaviour
 
 	public void AddCargo(FarmProduct product, int amount){
 
-		// A vehicle that can carry at least one unit takes all of it itself; otherwise every child
-		// gets the full amount, so two trailers would each receive it.
+		// A vehicle that can carry at least one unit takes all of it itself; otherwise the first
+		// child with capacity takes it.
 		if (vehicleObject.capacity >= product.weight) {
 			needUpdate = true;
 			foreach (CargoProduct cargoProduct in cargo) {
@@ -336,7 +336,10 @@ public abstract class FarmEquipment : MonoBehaviour
 			EventsManager.GetInstance ().VehicleCapacityChanged (this);
 		} else {
 			foreach (FarmEquipment child in connectedChildren) {
-				child.AddCargo (product, amount);
+				if (child.HasCapacity ()) {
+					child.AddCargo (product, amount);
+					break;
+				}
 			}
 		}
 	}

@@ -33,9 +33,7 @@ public class FarmSellPoint : ScriptableObject
                         if (GameController.getInstance().currentEvent.GetType().ToString() == "FarmPriceEvent")
                         {
                             FarmPriceEvent farmPriceEvent = (FarmPriceEvent)GameController.getInstance().currentEvent;
-                            // Compares the event's product with this sell point, not the product,
-                            // so the event branch is reached only if those are the same object.
-                            if (farmPriceEvent.product == this)
+                            if (farmPriceEvent.product == product)
                             {
                                 Debug.Log("FARM EVENT " + farmPriceEvent.product.productName);
                                 return Mathf.CeilToInt((p.currentPrice / 2) * farmPriceEvent.priceMulti);

@@ -129,9 +129,7 @@ public class Plants : MonoBehaviour
     {
         if (visibleFields.Contains(field))
         {
-            // The removed field is still flagged active here; only the new nearest one is then set
-            // up.
-            field.isActive = true;
+            field.isActive = false;
             visibleFields.Remove(field);
         }
         Field nearestField = GetNearestField();

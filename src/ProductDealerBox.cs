@@ -406,9 +406,8 @@ public class ProductDealerBox : MonoBehaviour
 
 	void purchaseSuccessful(){
 		if(Player.GetInstance().GetActiveVehicle() != null && buyNum > 0){
-		// Adds the full buyNum to cargo, which can exceed the packs actually charged for when num
-		// is not a multiple of unit_pack.
-		Player.GetInstance().GetActiveVehicle().AddCargo(product, (int)(buyNum));
+		// Adds only the whole packs that BuyProduct charged for.
+		Player.GetInstance().GetActiveVehicle().AddCargo(product, (int)(buyNum) / product.unit_pack * product.unit_pack);
 		}
 	}
 

@@ -32,8 +32,6 @@ public class ToolTedder : Tool
             // Exact quantity matches pick untouched rows: 18 grass, 11 wheat, 12 corn, 6 rape.
             if (plant.currentData.plantStage == 7 && plant.currentData.plantType == Plant.PlantTypes.GRASS && plant.currentData.quantity == 18)
             {
-                // Only grass records lastPlantType, so cereal spreads reuse the type of the last
-                // grass tile or the default.
                 lastPlantType = plant.currentData.plantType;
                 plant.ClearPlant();
                 currentQuantity += 1;
@@ -46,6 +44,7 @@ public class ToolTedder : Tool
             }
             if (plant.currentData.plantStage == 5 && plant.currentData.plantType == Plant.PlantTypes.WHEAT && plant.currentData.quantity == 11)
             {
+                lastPlantType = plant.currentData.plantType;
                 plant.ClearPlant();
                 currentQuantity += 1;
                 if (currentQuantity >= quantity)
@@ -57,6 +56,7 @@ public class ToolTedder : Tool
             }
             if (plant.currentData.plantStage == 5 && plant.currentData.plantType == Plant.PlantTypes.CORN && plant.currentData.quantity == 12)
             {
+                lastPlantType = plant.currentData.plantType;
                 plant.ClearPlant();
                 currentQuantity += 1;
                 if (currentQuantity >= quantity)
@@ -68,6 +68,7 @@ public class ToolTedder : Tool
             }
             if (plant.currentData.plantStage == 5 && plant.currentData.plantType == Plant.PlantTypes.RAPE && plant.currentData.quantity == 6)
             {
+                lastPlantType = plant.currentData.plantType;
                 plant.ClearPlant();
                 currentQuantity += 1;
                 if (currentQuantity >= quantity)
