@@ -13,7 +13,7 @@ using Xunit;
 /// </summary>
 public partial class World : IDisposable
 {
-	public readonly GameObject root;
+	public GameObject root;
 	public readonly string dataPath;
 	public GameController game;
 	public Player player;
@@ -48,6 +48,9 @@ public partial class World : IDisposable
 		PlayerPrefs.HasKey("");
 		Directory.Delete(dataPath + "-quit", true);
 		Environment.SetEnvironmentVariable("PERSISTENT_DATA_PATH", dataPath);
+		fields = null;
+		root = new GameObject("Scene");
+		root.SetActive(false);
 	}
 
 	public GameObject Make(string name, Transform parent = null, Vector3 position = default(Vector3))
