@@ -71,7 +71,10 @@ public class Vehicle : FarmEquipment
             return;
         }
         FieldTool tool = fieldTool;
-        RaiseTool();
+        if (tool.isActive)
+        {
+            tool.Deactivate();
+        }
         tool.Disconnect();
         connectedChildren.Remove(tool);
         fieldTool = null;
@@ -105,13 +108,14 @@ public class Vehicle : FarmEquipment
         {
             return;
         }
-        if (vehicleConnection.dynamicAnchor != null)
-        {
-            vehicleConnection.dynamicAnchor.localPosition += Vector3.up * height;
-        }
         if (vehicleConnection.staticAnchor != null)
         {
             vehicleConnection.staticAnchor.localPosition += Vector3.up * height;
+        }
+        // One transform can serve as both anchors; it moves once.
+        if (vehicleConnection.dynamicAnchor != null && vehicleConnection.dynamicAnchor != vehicleConnection.staticAnchor)
+        {
+            vehicleConnection.dynamicAnchor.localPosition += Vector3.up * height;
         }
     }
 
