@@ -128,6 +128,7 @@ public class FarmAnimal : FarmProduct {
 								// period covers 2 periods.
 								int usedInNewUnit=Mathf.RoundToInt(consumeProduct.amount/(consumeObj.units*amountTotal.amount));
 								usedUnits+=usedInNewUnit;
+								usedSource+=usedInNewUnit;
 								consumeProduct.amount=0;
 								sourceIterations-=usedInNewUnit;
 								multiplierSum+=usedInNewUnit*consumeObj.multiplayer;
