@@ -70,7 +70,6 @@ public class MGPaymentSystem
 		{
 			return;
 		}
-		addCoins(-price);
 
 		if(item is FarmBuildingUpgrade)
 		{
@@ -82,6 +81,8 @@ public class MGPaymentSystem
 			field.IsUnlocked=true;
 			EventsManager.GetInstance().FieldChange(field);
 		}
+		// Charged after the item is given, so the coin-change listeners see what was bought.
+		addCoins(-price);
 	}
 
 	/// <summary>
