@@ -17,7 +17,7 @@ public class VehicleTests
 			w.Core();
 			FarmProduct hay = World.Product("HayBale");
 			Plants plants = w.Plants(hay);
-			plants.grassBaleObject = World.Template("HayBale");
+			plants.grassBaleObject = World.Prefab("HayBale");
 			plants.grassBaleObject.AddComponent<Bale>();
 			Vehicle tractor = w.Tractor(World.VehicleData<FarmCar>("Tractor", 0), Vector3.zero);
 			FieldTool tool = w.Tool(World.VehicleData<FarmTool>("BaleLoader", 8, hay), new Vector3(0, 0, -3));
@@ -144,7 +144,7 @@ public class VehicleTests
 			info.closeIcon = w.Make("Close", info.transform);
 			info.content = w.Make("List", info.transform);
 			info.content.AddComponent<RectTransform>();
-			InventoryItem item = World.Template("Item").AddComponent<RectTransform>().gameObject.AddComponent<InventoryItem>();
+			InventoryItem item = World.Prefab("Item").AddComponent<InventoryItem>();
 			item.icon = w.Add<Image>("Icon", item.transform);
 			item.label = w.Add<Text>("Label", item.transform);
 			info.inventoryItem = (RectTransform)item.transform;
@@ -245,14 +245,14 @@ public class VehicleTests
 			Vehicle tractor = w.Tractor(World.VehicleData<FarmCar>("Tractor", 0), Vector3.zero);
 			FieldTool trailer = w.Tool(World.VehicleData<FarmTool>("Trailer", 100, wheat, milk), new Vector3(0, 0, -3));
 			tractor.checkboxes = w.Checks(tractor.transform);
-			BarnTrigger barn = w.BuildingZone<BarnTrigger>(World.Depot(100), new Vector3(20, 0, 0));
+			BarnTrigger barn = w.BuildingZone<BarnTrigger>(World.Building("Depot", 100), new Vector3(20, 0, 0));
 			barn.products = new[] { corn, wheat };
-			FarmBuilding depot = World.Depot(100, fuel, milk);
+			FarmBuilding depot = World.Building("Depot", 100, fuel, milk);
 			FuelTrigger pump = w.BuildingZone<FuelTrigger>(depot, new Vector3(-20, 0, 0));
 			pump.fuel = fuel;
 			pump.productsPut.Add(milk);
 			pump.productsGet.AddRange(new[] { fuel, milk });
-			SelectGenericPopup select = w.DealerPopup(fuel).selectPopup;
+			SelectGenericPopup select = w.Popups(fuel).selectPopup;
 			w.WakeWithSlot();
 			w.player.EnterVehicle(tractor);
 			tractor.AttachTool(trailer);
@@ -289,7 +289,7 @@ public class VehicleTests
 			Vehicle tractor = w.Tractor(World.VehicleData<FarmCar>("Tractor", 0), Vector3.zero);
 			FieldTool tank = w.Tool(World.VehicleData<FarmTool>("FuelTank", 100, fuel), new Vector3(0, 0, -3));
 			tractor.checkboxes = w.Checks(tractor.transform);
-			FuelBuildingActivator dealer = w.BuildingZone<FuelBuildingActivator>(World.Depot(0), new Vector3(20, 0, 0));
+			FuelBuildingActivator dealer = w.BuildingZone<FuelBuildingActivator>(World.Building("Depot", 0), new Vector3(20, 0, 0));
 			dealer.fuel = fuel;
 			UIControl hud = w.HUD();
 			GameSlots.GameSlot slot = w.WakeWithSlot();
@@ -372,7 +372,7 @@ public class VehicleTests
 			Vehicle van = w.Tractor(World.VehicleData<FarmCar>("Van", 10), new Vector3(10, 0, 0));
 			truck.checkboxes = w.Checks(truck.transform);
 			van.checkboxes = w.Checks(van.transform);
-			BarnTrigger barn = w.BuildingZone<BarnTrigger>(World.Depot(100), new Vector3(30, 0, 0));
+			BarnTrigger barn = w.BuildingZone<BarnTrigger>(World.Building("Depot", 100), new Vector3(30, 0, 0));
 			barn.products = new[] { wheat };
 			w.WakeWithSlot();
 			wheat.amount = 50;

@@ -105,7 +105,7 @@ public partial class World
 	/// <summary>
 	/// An active object under an inactive holder outside the scene, as a prefab.
 	/// </summary>
-	static GameObject Prefab(string name)
+	public static GameObject Prefab(string name)
 	{
 		GameObject holder = new GameObject("Prefabs");
 		holder.SetActive(false);
