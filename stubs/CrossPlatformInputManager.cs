@@ -23,8 +23,6 @@ namespace UnityStandardAssets.CrossPlatformInput
 			else s_Axes.Add(axis.name, axis);
 		}
 
-		public static void UnRegisterVirtualAxis(string name) { if (name != null) s_Axes.Remove(name); }
-		public static bool AxisExists(string name) { return name != null && s_Axes.ContainsKey(name); }
 
 		// The registered axis, or null.
 		public static VirtualAxis VirtualAxisReference(string name)

@@ -28,7 +28,6 @@ namespace UnityEngine
 		public void StopCoroutine(string methodName) { Scheduler.StopWhere(c => c.owner == this && c.methodName == methodName); }
 		public void StopCoroutine(IEnumerator routine) { Scheduler.StopWhere(c => c.owner == this && c.routine == routine); }
 		public void StopCoroutine(Coroutine routine) { if (routine != null) Scheduler.StopWhere(c => c == routine); }
-		public void StopAllCoroutines() { Scheduler.StopWhere(c => c.owner == this); }
 	}
 
 	public class ScriptableObject : Object

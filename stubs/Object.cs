@@ -1,4 +1,4 @@
-// Stand-in for Unity's UnityEngine.Object: names, Unity's null semantics for destroyed objects, Instantiate, Destroy, FindObjectOfType.
+// Stand-in for Unity's UnityEngine.Object: names, Unity's null semantics for destroyed objects, Instantiate, Destroy.
 using System;
 
 namespace UnityEngine
@@ -26,7 +26,6 @@ namespace UnityEngine
 			}
 		}
 
-		public int GetInstanceID() { return m_InstanceID; }
 
 		// A destroyed object compares equal to null, as in Unity.
 		static bool Same(Object a, Object b)
@@ -59,21 +58,6 @@ namespace UnityEngine
 
 		// Takes effect at the end of the current frame (outside a frame: at the end of the next one).
 		public static void Destroy(Object obj) { Host.QueueDestroy(obj); }
-		public static void DestroyImmediate(Object obj) { Host.DestroyNow(obj); }
 
-		// First object of that type on an object active in hierarchy (creation order), else a loaded ScriptableObject.
-		public static T FindObjectOfType<T>() where T : Object
-		{
-			foreach (GameObject go in Host.objects.ToArray())
-			{
-				if (go.m_Destroyed || !go.activeInHierarchy) continue;
-				if (go is T) return (T)(Object)go;
-				foreach (Component c in go.m_Components)
-					if (c is T && !c.m_Destroyed) return (T)(Object)c;
-			}
-			foreach (ScriptableObject so in Host.scriptables)
-				if (so is T && !so.m_Destroyed) return (T)(Object)so;
-			return null;
-		}
 	}
 }

@@ -59,24 +59,19 @@ namespace UnityEngine
 		[SerializeField] bool m_UseGravity = true;
 		[SerializeField] bool m_IsKinematic;
 		[SerializeField] Vector3 m_Velocity;
-		[SerializeField] Vector3 m_AngularVelocity;
 
 		public bool useGravity { get { return m_UseGravity; } set { m_UseGravity = value; } }
 		public bool isKinematic { get { return m_IsKinematic; } set { m_IsKinematic = value; } }
 		public Vector3 velocity { get { return m_Velocity; } set { m_Velocity = value; } }
-		public Vector3 angularVelocity { get { return m_AngularVelocity; } set { m_AngularVelocity = value; } }
 	}
 
 	// Values only: no collisions are simulated.
 	public class Collision
 	{
 		internal Collider m_Collider;
-		internal Vector3 m_RelativeVelocity;
 		public Collider collider { get { return m_Collider; } }
 		public GameObject gameObject { get { return m_Collider != null ? m_Collider.gameObject : null; } }
 		public Transform transform { get { return m_Collider != null ? m_Collider.transform : null; } }
-		public Rigidbody rigidbody { get { return m_Collider != null ? m_Collider.attachedRigidbody : null; } }
-		public Vector3 relativeVelocity { get { return m_RelativeVelocity; } }
 	}
 
 	public struct Ray

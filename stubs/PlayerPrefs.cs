@@ -22,11 +22,8 @@ namespace UnityEngine
 		public static int GetInt(string key, int defaultValue) { object v; return Prefs().TryGetValue(key, out v) && v is int ? (int)v : defaultValue; }
 		public static float GetFloat(string key) { return GetFloat(key, 0f); }
 		public static float GetFloat(string key, float defaultValue) { object v; return Prefs().TryGetValue(key, out v) && v is float ? (float)v : defaultValue; }
-		public static string GetString(string key) { return GetString(key, ""); }
-		public static string GetString(string key, string defaultValue) { object v; return Prefs().TryGetValue(key, out v) && v is string ? (string)v : defaultValue; }
 		public static void SetInt(string key, int value) { Set(key, value); }
 		public static void SetFloat(string key, float value) { Set(key, value); }
-		public static void SetString(string key, string value) { Set(key, value ?? ""); }
 		public static void DeleteKey(string key) { if (Prefs().Remove(key)) s_Dirty = true; }
 		public static void DeleteAll() { Prefs().Clear(); s_Dirty = true; }
 

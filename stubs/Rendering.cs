@@ -18,7 +18,6 @@ namespace UnityEngine
 		readonly System.Collections.Generic.Dictionary<string, Texture> m_Textures = new System.Collections.Generic.Dictionary<string, Texture>();
 		public Material() { }
 		public void SetTexture(string name, Texture value) { m_Textures[name] = value; }
-		public Texture GetTexture(string name) { Texture t; return m_Textures.TryGetValue(name, out t) ? t : null; }
 	}
 
 	public enum TextureFormat { ARGB32 = 5, RGB24 = 3, RGBA32 = 4 }
@@ -117,10 +116,9 @@ namespace UnityEngine
 	public class AudioSource : Behaviour
 	{
 		[SerializeField] float m_Volume = 1f;
-		bool m_Playing;
 		public float volume { get { return m_Volume; } set { m_Volume = Mathf.Clamp01(value); } }
-		public bool isPlaying { get { return m_Playing && isActiveAndEnabled; } }
-		public void Play() { m_Playing = true; }
+		// There is no sound device: playing changes nothing.
+		public void Play() { }
 	}
 
 	public class Animator : Behaviour { }
@@ -128,7 +126,5 @@ namespace UnityEngine
 	[Serializable]
 	public class AnimationCurve
 	{
-		// Plain: the curve is the identity line.
-		public float Evaluate(float time) { return time; }
 	}
 }

@@ -34,7 +34,6 @@ namespace UnityEngine
 		public Vector3 lossyScale { get { return m_Parent != null ? Vector3.Scale(m_Parent.lossyScale, m_LocalScale) : m_LocalScale; } }
 
 		public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
-		public Vector3 localEulerAngles { get { return m_LocalRotation.eulerAngles; } set { m_LocalRotation = Quaternion.Euler(value); } }
 		public Vector3 forward { get { return rotation * Vector3.forward; } }
 		public Vector3 up { get { return rotation * Vector3.up; } }
 		public Vector3 right { get { return rotation * Vector3.right; } }
@@ -108,13 +107,6 @@ namespace UnityEngine
 		internal RectTransform() { }
 
 		public Vector2 sizeDelta { get { return m_SizeDelta; } set { m_SizeDelta = value; } }
-
-		// Anchors are not modelled: the anchored position is the local x/y.
-		public Vector2 anchoredPosition
-		{
-			get { return new Vector2(m_LocalPosition.x, m_LocalPosition.y); }
-			set { m_LocalPosition = new Vector3(value.x, value.y, m_LocalPosition.z); }
-		}
 	}
 
 	public class UnityException : Exception

@@ -7,9 +7,7 @@ namespace UnityEngine
 	public struct UIVertex
 	{
 		public Vector3 position;
-		public Vector3 normal;
 		public Color32 color;
-		public Vector2 uv0;
 	}
 }
 
@@ -50,21 +48,18 @@ namespace UnityEngine.UI
 
 		[SerializeField] float m_MinValue = 0f;
 		[SerializeField] float m_MaxValue = 1f;
-		[SerializeField] bool m_WholeNumbers;
 		[SerializeField] float m_Value;
 		SliderEvent m_OnValueChanged = new SliderEvent();
 
 		public SliderEvent onValueChanged { get { return m_OnValueChanged; } set { m_OnValueChanged = value; } }
 		public float minValue { get { return m_MinValue; } set { if (m_MinValue == value) return; m_MinValue = value; Set(m_Value); } }
 		public float maxValue { get { return m_MaxValue; } set { if (m_MaxValue == value) return; m_MaxValue = value; Set(m_Value); } }
-		public bool wholeNumbers { get { return m_WholeNumbers; } set { if (m_WholeNumbers == value) return; m_WholeNumbers = value; Set(m_Value); } }
-		public float value { get { return m_WholeNumbers ? Mathf.Round(m_Value) : m_Value; } set { Set(value); } }
+		public float value { get { return m_Value; } set { Set(value); } }
 
-		// Kept between min and max (rounded when wholeNumbers); onValueChanged fires only when the value actually changes.
+		// Kept between min and max; onValueChanged fires only when the value actually changes.
 		void Set(float input)
 		{
 			float v = Mathf.Clamp(input, m_MinValue, m_MaxValue);
-			if (m_WholeNumbers) v = Mathf.Round(v);
 			if (m_Value == v) return;
 			m_Value = v;
 			m_OnValueChanged.Invoke(v);
@@ -73,9 +68,7 @@ namespace UnityEngine.UI
 
 	public class LayoutElement : MonoBehaviour
 	{
-		[SerializeField] float m_PreferredWidth = -1f;
 		[SerializeField] float m_PreferredHeight = -1f;
-		public virtual float preferredWidth { get { return m_PreferredWidth; } set { m_PreferredWidth = value; } }
 		public virtual float preferredHeight { get { return m_PreferredHeight; } set { m_PreferredHeight = value; } }
 	}
 }
