@@ -108,14 +108,6 @@ namespace UnityEngine
 			return null;
 		}
 
-		public T[] GetComponents<T>()
-		{
-			List<T> list = new List<T>();
-			foreach (Component c in m_Components)
-				if (c is T) list.Add((T)(object)c);
-			return list.ToArray();
-		}
-
 		// Depth-first: this object, then its children; only objects active in hierarchy.
 		public T GetComponentInChildren<T>()
 		{

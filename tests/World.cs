@@ -33,8 +33,6 @@ public partial class World : IDisposable
 	public void Dispose()
 	{
 		Host.Clear();
-		Environment.SetEnvironmentVariable("PERSISTENT_DATA_PATH", Path.Combine(Path.GetTempPath(), "farm-tests"));
-		PlayerPrefs.HasKey("");
 		Directory.Delete(dataPath, true);
 	}
 
