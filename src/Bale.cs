@@ -32,6 +32,7 @@ public class Bale : MonoBehaviour {
 				data.rotation_y = transform.rotation.y;
 				data.rotation_z = transform.rotation.z;
 				data.rotation_w = transform.rotation.w;
+				data.baleType = baleType;
 				Fields.GetInstance().bales.Add( data );
 			}
 		}
@@ -53,6 +54,8 @@ public class Bale : MonoBehaviour {
 		public float rotation_y;
 		public float rotation_z;
 		public float rotation_w;
+		[System.Runtime.Serialization.OptionalField]
+		public Plant.PlantTypes baleType;
 
 		public Vector3 getPosition() {
 			return new Vector3(position_x, position_y, position_z);

@@ -54,7 +54,7 @@ public class BarnTrigger : BuildingTrigger
         {
             yield return new WaitForEndOfFrame();
 
-            if (_currentProduct.amount > 0 && _currentVehicle.GetCurrentCapacity() > 0)
+            if (_currentProduct.amount > 0 && _currentVehicle.GetCurrentCapacity() >= _currentProduct.weight)
             {
                 _currentVehicle.AddCargo(_currentProduct, 1);
                 _currentProduct.amount--;

@@ -64,7 +64,7 @@ public class CargoBaleShow : MonoBehaviour {
 	
 	/// <summary>
 	/// Grows or shrinks balesGO to match the bale amount in cargo. Hay and straw share one list, so
-	/// each amount is compared with the total shown, not a per-kind count.
+	/// each amount is compared with the shown bales of its own kind.
 	/// </summary>
 	private void UpdateCargo(){
 		// towary w ciezarowce
@@ -73,14 +73,15 @@ public class CargoBaleShow : MonoBehaviour {
 		int idx = 0;
 		foreach(CargoProduct c in cargo)
 		{
+			List<GameObject> shown = balesGO.FindAll(b => b.GetComponent<Bale>().farmProduct == c.farmProdut);
 			
 			if(c.farmProdut == hayBale){
-				if(c.amount>balesGO.Count){
+				if(c.amount>shown.Count){
 					int before = balesGO.Count;
 					
 					// idx advances once per new bale, so showElements needs at least as many
 					// entries as bales added in one call.
-					for(int i = before; i<c.amount; i++){
+					for(int i = shown.Count; i<c.amount; i++){
 						GameObject newBale = (GameObject)Instantiate(Plants.GetInstance().grassBaleObject,showElements[idx].position,showElements[idx].rotation);
 						newBale.transform.parent = showElements[idx];
 						balesGO.Add(newBale);
@@ -99,21 +100,22 @@ public class CargoBaleShow : MonoBehaviour {
 						idx++;
 					}
 				}else{
-					int last = balesGO.Count;
+					int last = shown.Count;
 					// Destroys from the end down to c.amount so earlier indices stay valid while
-					// removing.
+					// removing; the loader forgets each destroyed bale.
 					for(int i = last ; i>c.amount ; i--){
-						Destroy(balesGO[i - 1]);
-						balesGO.RemoveAt(i - 1);
+						loader.balesCargo.RemoveAll(l => l.bale == shown[i - 1].GetComponent<Bale>());
+						Destroy(shown[i - 1]);
+						balesGO.Remove(shown[i - 1]);
 					}
 				}
 			}
 
 
 			if(c.farmProdut == strawBale){
-				if(c.amount>balesGO.Count){
+				if(c.amount>shown.Count){
 					int before = balesGO.Count;
-					for(int i = before; i<c.amount; i++){
+					for(int i = shown.Count; i<c.amount; i++){
 						GameObject newBale = (GameObject)Instantiate(Plants.GetInstance().baleObject,showElements[idx].position,showElements[idx].rotation);
 						newBale.transform.parent = showElements[idx];
 						balesGO.Add(newBale);
@@ -133,10 +135,11 @@ public class CargoBaleShow : MonoBehaviour {
 						idx++;
 					}
 				}else{
-					int last = balesGO.Count;
+					int last = shown.Count;
 					for(int i = last ; i>c.amount ; i--){
-						Destroy(balesGO[i - 1]);
-						balesGO.RemoveAt(i - 1);
+						loader.balesCargo.RemoveAll(l => l.bale == shown[i - 1].GetComponent<Bale>());
+						Destroy(shown[i - 1]);
+						balesGO.Remove(shown[i - 1]);
 					}
 				}
 			}

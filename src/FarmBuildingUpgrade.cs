@@ -192,7 +192,7 @@ public class FarmBuildingUpgrade : Inapp
     {
         if (!hasLevels)
         {
-            return value;
+            return IsActive() ? value : 0;
         }
         FarmBuildingUpgradeLevel level = GetCurrentUpgrade();
         if (level != null)

@@ -311,6 +311,9 @@ public abstract class FarmEquipment : MonoBehaviour
 				cp.amount -= removedNum;
 			}
 			EventsManager.GetInstance ().VehicleCapacityChanged (this);
+			foreach (FarmEquipment child in connectedChildren) {
+				EventsManager.GetInstance ().VehicleCapacityChanged (child);
+			}
 		}
 		return removedNum;
 	}
@@ -420,12 +423,13 @@ public abstract class FarmEquipment : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Saved products are appended to the existing cargo, so calling this twice duplicates them.
+	/// Saved products replace the existing cargo.
 	/// </summary>
 	public void SetSaveData(){
 		if (vd != null) {
 			SetChildSaveData(vd);
 			if (vd.products != null) {
+				cargo.Clear ();
 				foreach (CargoProductSave cpd in vd.products) {
 					CargoProduct cp = new CargoProduct ();
 					cp.amount = cpd.amount;

@@ -97,9 +97,9 @@ public class Fields : MonoBehaviour {
 
 			GameObject _baleObject;
 			foreach(Bale.BaleData baleData in bales) {
-				// Each saved bale respawns with physics enabled and keeps its saved record as
-				// data.
-				_baleObject = Instantiate(Plants.GetInstance().baleObject);
+				// Each saved bale respawns from the object of its kind with physics enabled and
+				// keeps its saved record as data.
+				_baleObject = Instantiate(baleData.baleType == Plant.PlantTypes.GRASS ? Plants.GetInstance().grassBaleObject : Plants.GetInstance().baleObject);
 				_baleObject.transform.position = baleData.getPosition();
 				_baleObject.transform.rotation = baleData.getRotation();
 				_baleObject.GetComponent<Bale>().data = baleData;

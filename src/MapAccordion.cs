@@ -30,6 +30,7 @@ public class MapAccordion : MonoBehaviour {
 			item.GetComponent<LayoutElement>().preferredHeight=80;
 			item.header.GetComponent<Image>().color=inactiveBgColor;
 			item.headerText.color=inactiveTextColor;
+			item.isActive=false;
 			item.Show();
 		}
 

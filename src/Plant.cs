@@ -190,6 +190,7 @@ public class Plant : MonoBehaviour
     {
         currentData.isFertilized = true;
         Draw(Plants.GetInstance().fertilizeBrush);      
+        plants.currentField.needUpdate = true;
     }
 
     public void Draw(Texture2D texture)

@@ -23,6 +23,9 @@ public class SelectGenericPopup : MonoBehaviour {
 
 		foreach (FarmProduct product in products) {
 			RectTransform pBox = (RectTransform)Instantiate (productBox);
+			// The copy wakes with the template's settings, so it stays off until it has its own and
+			// then subscribes by its own boxType.
+			pBox.gameObject.SetActive (false);
 			pBox.SetParent (content.GetComponent<RectTransform>());
 			// SetParent keeps world scale, so local scale is reset to one.
 			pBox.GetComponent<RectTransform>().localScale = Vector3.one;
@@ -32,6 +35,7 @@ public class SelectGenericPopup : MonoBehaviour {
 			pd.building=building;
 			// May be null when the building does not hold the product. Refresh receives it as is.
 			pd.buildingProduct=building.GetProduct(product);
+			pBox.gameObject.SetActive (true);
 			pd.Refresh();
 
 		}

@@ -280,6 +280,7 @@ public class FieldToolTests
 			w.OpenFarm();
 			w.rig.AddCargo(manure, 5);
 			w.Tile(0, T.RAPE, 3, 6);
+			w.farm.needUpdate = false;
 			w.RigOn();
 
 			w.DriveTo(0);
@@ -287,6 +288,7 @@ public class FieldToolTests
 			w.DriveTo(0);
 
 			Assert.True(w.tiles[0].currentData.isFertilized);
+			Assert.True(w.farm.needUpdate);
 			Assert.Equal(4, w.rig.GetCargo(manure).amount);
 		}
 	}
@@ -448,6 +450,9 @@ public class FieldToolTests
 		plants.baleObject = w.Make("Bale");
 		plants.baleObject.AddComponent<Rigidbody>().isKinematic = true;
 		plants.baleObject.AddComponent<Bale>();
+		plants.grassBaleObject = w.Make("GrassBale");
+		plants.grassBaleObject.AddComponent<Rigidbody>().isKinematic = true;
+		plants.grassBaleObject.AddComponent<Bale>().baleType = T.GRASS;
 	}
 
 	[Fact]
@@ -488,6 +493,31 @@ public class FieldToolTests
 			Assert.Equal(at, loaded.transform.position);
 			Assert.False(loaded.GetComponent<Rigidbody>().isKinematic);
 			Assert.Same(Assert.Single(w.fields.bales), loaded.GetComponent<Bale>().data);
+			Assert.Empty(Host.errors);
+		}
+	}
+
+	[Fact]
+	public void Fields_BalesRespawnAsTheirKind()
+	{
+		using (World w = new World())
+		{
+			BaleFarm(w);
+			GameSlots.GameSlot slot = w.OpenFarm();
+			foreach (GameObject prefab in new[] { Plants.GetInstance().grassBaleObject, Plants.GetInstance().baleObject })
+			{
+				Object.Instantiate(prefab).GetComponent<Bale>().isActive = true;
+			}
+			Host.Run(2.5f);
+			w.fields.SaveBales();
+
+			w.Restart();
+			BaleFarm(w);
+			w.Wake();
+			w.game.SetSlot(slot);
+			Host.Frame();
+			Assert.NotNull(GameObject.Find("GrassBale(Clone)"));
+			Assert.NotNull(GameObject.Find("Bale(Clone)"));
 			Assert.Empty(Host.errors);
 		}
 	}

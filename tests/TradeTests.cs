@@ -132,6 +132,33 @@ public class TradeTests
 	}
 
 	/// <summary>
+	/// The list copies a STORE template; the FARM copy must not sell what it loads.
+	/// </summary>
+	[Fact]
+	public void FarmBoxFromStoreTemplateListensAsFarm()
+	{
+		using (World w = new World())
+		{
+			FarmProduct wheat = World.Product("Wheat");
+			w.Core();
+			BuildingPopup popup = w.Popups(wheat);
+			Vehicle truck = w.Truck(20, wheat);
+			w.WakeWithSlot();
+			FarmBuilding barn = World.Building("Barn", 50, wheat);
+			barn.GetProduct(wheat).amount = 15;
+			w.player.EnterVehicle(truck);
+			EventsManager.GetInstance().ShowBuildingLoadPopup(barn, new List<FarmProduct> { wheat }, true);
+			ProductDealerBox box = popup.selectPopup.content.transform.GetChild(0).GetComponent<ProductDealerBox>();
+
+			box.slider.value = 5;
+			Click(box.loadButton);
+			Assert.Equal(5, truck.GetCargo(wheat).amount);
+			Assert.False(box.sellButton.activeSelf);
+			Assert.Empty(Host.errors);
+		}
+	}
+
+	/// <summary>
 	/// Mend 4: a slider at 27 with packs of 10 pays for 2 packs and loads 20.
 	/// </summary>
 	[Fact]
@@ -416,11 +443,12 @@ public class TradeTests
 
 			FarmBuildingUpgrade single = World.Upgrade<FarmBuildingUpgrade>("Single", Kind.AI, u => { u.coinPrice = 70; u.value = 5; });
 			Assert.Equal(70, single.GetPrice());
-			Assert.Equal(5f, single.GetValue());
+			Assert.Equal(0f, single.GetValue());
 			Assert.True(single.HasNextUpgrade());
 			Assert.False(single.IsActive());
 			single.AddLevel();
 			Assert.True(single.IsActive());
+			Assert.Equal(5f, single.GetValue());
 			Assert.True(single.unlocked);
 			Assert.False(single.HasNextUpgrade());
 

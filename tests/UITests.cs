@@ -172,6 +172,9 @@ public class UITests
 			map.gameObject.SetActive(false);
 			Host.Run(1f);
 			Assert.True(truck.transform.position.z > 200);
+			map.gameObject.SetActive(true);
+			silo.GetComponent<Button>().onClick.Invoke();
+			Assert.Equal(320f, silo.GetComponent<LayoutElement>().preferredHeight);
 		}
 	}
 

@@ -9,29 +9,48 @@ using Actions = FarmVehicleAction.FarmBuildingActions;
 
 public class VehicleTests
 {
+	/// <summary>
+	/// The player's tractor with a bale trailer: its loader box two units behind it, a three-point
+	/// path whose last two points load, and the shown bales made from each kind's bale object.
+	/// </summary>
+	static CargoBaleShow BaleTrailer(World w, FarmProduct hay, FarmProduct straw)
+	{
+		w.Core();
+		Plants plants = w.Plants(hay);
+		plants.grassBaleObject = World.Prefab("HayBale");
+		plants.grassBaleObject.AddComponent<Bale>().farmProduct = hay;
+		plants.baleObject = World.Prefab("StrawBale");
+		plants.baleObject.AddComponent<Bale>().farmProduct = straw;
+		Vehicle tractor = w.Tractor(World.VehicleData<FarmCar>("Tractor", 0), Vector3.zero);
+		FieldTool tool = w.Tool(World.VehicleData<FarmTool>("BaleLoader", 8, hay, straw), new Vector3(0, 0, -3));
+		BaleLoader loader = w.Add<BaleLoader>("Loader", tool.transform, new Vector3(0, 0, -2));
+		World.Box(loader.gameObject, new Vector3(2, 2, 2));
+		loader.fieldTool = tool;
+		loader.arm = w.Make("Arm", tool.transform).transform;
+		AnimationPath path = loader.path = loader.mover = w.Add<AnimationPath>("Path", tool.transform);
+		path.points = Enumerable.Range(0, 3).Select(i => w.Add<AnimationPoint>("Point" + i, path.transform, new Vector3(0, 1, -1 - i))).ToArray();
+		path.points[1].isLoadingPoint = path.points[2].isLoadingPoint = true;
+		CargoBaleShow show = loader.baleShow = tool.gameObject.AddComponent<CargoBaleShow>();
+		show.loader = loader;
+		show.hayBale = hay;
+		show.strawBale = straw;
+		show.showElements = new[] { w.Make("Show0", tool.transform).transform, w.Make("Show1", tool.transform).transform };
+		w.Wake();
+		w.player.EnterVehicle(tractor);
+		tractor.AttachTool(tool);
+		return show;
+	}
+
 	[Fact]
 	public void Job17_LoadBales()
 	{
 		using (World w = new World())
 		{
-			w.Core();
 			FarmProduct hay = World.Product("HayBale");
-			Plants plants = w.Plants(hay);
-			plants.grassBaleObject = World.Prefab("HayBale");
-			plants.grassBaleObject.AddComponent<Bale>();
-			Vehicle tractor = w.Tractor(World.VehicleData<FarmCar>("Tractor", 0), Vector3.zero);
-			FieldTool tool = w.Tool(World.VehicleData<FarmTool>("BaleLoader", 8, hay), new Vector3(0, 0, -3));
-			BaleLoader loader = w.Add<BaleLoader>("Loader", tool.transform, new Vector3(0, 0, -2));
-			World.Box(loader.gameObject, new Vector3(2, 2, 2));
-			loader.fieldTool = tool;
-			loader.arm = w.Make("Arm", tool.transform).transform;
-			AnimationPath path = loader.path = loader.mover = w.Add<AnimationPath>("Path", tool.transform);
-			path.points = Enumerable.Range(0, 3).Select(i => w.Add<AnimationPoint>("Point" + i, path.transform, new Vector3(0, 1, -1 - i))).ToArray();
-			path.points[1].isLoadingPoint = path.points[2].isLoadingPoint = true;
-			CargoBaleShow show = loader.baleShow = tool.gameObject.AddComponent<CargoBaleShow>();
-			show.loader = loader;
-			show.hayBale = hay;
-			show.showElements = new[] { w.Make("Show0", tool.transform).transform, w.Make("Show1", tool.transform).transform };
+			CargoBaleShow show = BaleTrailer(w, hay, World.Product("StrawBale"));
+			BaleLoader loader = show.loader;
+			FieldTool tool = loader.fieldTool;
+			AnimationPath path = loader.path;
 			Bale[] bales = new[] { -5, 10 }.Select(z => {
 				GameObject b = w.Make("Bale", null, new Vector3(0, 0, z));
 				b.tag = "Bale";
@@ -42,9 +61,6 @@ public class VehicleTests
 				bale.farmProduct = hay;
 				return bale;
 			}).ToArray();
-			w.Wake();
-			w.player.EnterVehicle(tractor);
-			tractor.AttachTool(tool);
 
 			Host.Run(4);
 			Assert.Equal(path.points[2].transform.position, bales[0].transform.position);
@@ -57,6 +73,33 @@ public class VehicleTests
 			Assert.All(bales, b => Assert.False(b.GetComponent<Renderer>().enabled));
 			Assert.All(show.showElements, e => Assert.Equal(1, e.childCount));
 			Assert.Equal(2, loader.balesCargo.Count);
+			Assert.Empty(Host.errors);
+		}
+	}
+
+	/// <summary>
+	/// Bales become cargo as the loader does it: shown first, then added.
+	/// </summary>
+	[Fact]
+	public void CargoBaleShow_ShowsEachKindApart()
+	{
+		using (World w = new World())
+		{
+			FarmProduct hay = World.Product("HayBale"), straw = World.Product("StrawBale");
+			CargoBaleShow show = BaleTrailer(w, hay, straw);
+			FieldTool tool = show.loader.fieldTool;
+			foreach (FarmProduct bale in new[] { hay, hay, straw, straw })
+			{
+				show.AddBale(bale);
+				tool.AddCargo(bale, 1);
+			}
+			Host.Frame();
+			Assert.Equal(4, show.showElements.Sum(e => e.childCount));
+
+			tool.RemoveCargo(straw, 1);
+			Host.Frame();
+			Assert.Equal(3, show.showElements.Sum(e => e.childCount));
+			Assert.Equal(new[] { hay, hay, straw }, show.loader.balesCargo.Select(l => l.bale.farmProduct));
 			Assert.Empty(Host.errors);
 		}
 	}
@@ -159,6 +202,9 @@ public class VehicleTests
 			Assert.Equal(2, heaps.Count(h => h.activeSelf));
 			Assert.Equal("15", info.content.GetComponentInChildren<Text>().text);
 			Assert.Equal(1, info.content.transform.childCount);
+			tractor.RemoveAllCargo(wheat, 10);
+			Host.Frame();
+			Assert.Equal(1, heaps.Count(h => h.activeSelf));
 
 			tractor.RemoveCargo(wheat, 15);
 			Host.Frame();
@@ -196,6 +242,8 @@ public class VehicleTests
 			Assert.Equal(90f, tractor.transform.eulerAngles.y, 3);
 			Assert.Equal(42, tractor.currentFuel);
 			Assert.Equal(30, tractor.GetCargo(corn).amount);
+			w.game.SetSlot(w.game.gameSlots.GetSlots()[0]);
+			Assert.Equal(30, tractor.GetCapacity());
 			Assert.Empty(Host.errors);
 		}
 	}
@@ -361,14 +409,17 @@ public class VehicleTests
 		}
 	}
 
+	/// <summary>
+	/// The truck takes wheat of weight 2 while a whole unit fits: 12 into 25.
+	/// </summary>
 	[Fact]
 	public void Mend2_BarnGivesNothingToAVehicleThatTakesNone()
 	{
 		using (World w = new World())
 		{
 			w.Core();
-			FarmProduct wheat = World.Product("Wheat");
-			Vehicle truck = w.Tractor(World.VehicleData<FarmCar>("Truck", 10, wheat), Vector3.zero);
+			FarmProduct wheat = World.Product("Wheat", 2);
+			Vehicle truck = w.Tractor(World.VehicleData<FarmCar>("Truck", 25, wheat), Vector3.zero);
 			Vehicle van = w.Tractor(World.VehicleData<FarmCar>("Van", 10), new Vector3(10, 0, 0));
 			truck.checkboxes = w.Checks(truck.transform);
 			van.checkboxes = w.Checks(van.transform);
@@ -379,10 +430,10 @@ public class VehicleTests
 
 			World.DriveTo(truck, barn.transform.position);
 			World.DriveTo(truck, Vector3.zero);
-			Assert.Equal(10, truck.GetCargo(wheat).amount);
+			Assert.Equal(12, truck.GetCargo(wheat).amount);
 			World.DriveTo(van, barn.transform.position);
 			Assert.Empty(van.cargo);
-			Assert.Equal(40, wheat.amount);
+			Assert.Equal(38, wheat.amount);
 		}
 	}
 
