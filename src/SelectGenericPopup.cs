@@ -33,10 +33,10 @@ public class SelectGenericPopup : MonoBehaviour {
 			pd.product = product;
 			pd.boxType=boxType;
 			pd.building=building;
-			// May be null when the building does not hold the product. Refresh receives it as is.
+			// May be null when the building does not hold the product. Refresh, run by OnEnable,
+			// receives it as is.
 			pd.buildingProduct=building.GetProduct(product);
 			pBox.gameObject.SetActive (true);
-			pd.Refresh();
 
 		}
 	}
