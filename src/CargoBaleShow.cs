@@ -64,7 +64,7 @@ public class CargoBaleShow : MonoBehaviour {
 	
 	/// <summary>
 	/// Grows or shrinks balesGO to match the bale amount in cargo. Hay and straw share one list, so
-	/// each amount is compared with the shown bales of its own kind.
+	/// each amount is compared with the shown bales of its own kind; a kind gone from cargo shows none.
 	/// </summary>
 	private void UpdateCargo(){
 		// towary w ciezarowce
@@ -145,6 +145,13 @@ public class CargoBaleShow : MonoBehaviour {
 			}
 
 
+		}
+
+		// Bales of a kind that left the cargo go the same way.
+		foreach(GameObject b in balesGO.FindAll(g => !cargo.Exists(c => c.farmProdut == g.GetComponent<Bale>().farmProduct))){
+			loader.balesCargo.RemoveAll(l => l.bale == b.GetComponent<Bale>());
+			Destroy(b);
+			balesGO.Remove(b);
 		}
 		
 	}

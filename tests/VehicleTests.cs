@@ -100,6 +100,12 @@ public class VehicleTests
 			Host.Frame();
 			Assert.Equal(3, show.showElements.Sum(e => e.childCount));
 			Assert.Equal(new[] { hay, hay, straw }, show.loader.balesCargo.Select(l => l.bale.farmProduct));
+
+			tool.RemoveCargo(straw, 1);
+			tool.RemoveCargo(hay, 2);
+			Host.Frame();
+			Assert.Equal(0, show.showElements.Sum(e => e.childCount));
+			Assert.Empty(show.loader.balesCargo);
 			Assert.Empty(Host.errors);
 		}
 	}
