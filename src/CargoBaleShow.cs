@@ -79,11 +79,10 @@ public class CargoBaleShow : MonoBehaviour {
 				if(c.amount>shown.Count){
 					int before = balesGO.Count;
 					
-					// idx advances once per new bale, so showElements needs at least as many
-					// entries as bales added in one call.
+					// idx advances once per new bale and wraps round the show points.
 					for(int i = shown.Count; i<c.amount; i++){
-						GameObject newBale = (GameObject)Instantiate(Plants.GetInstance().grassBaleObject,showElements[idx].position,showElements[idx].rotation);
-						newBale.transform.parent = showElements[idx];
+						GameObject newBale = (GameObject)Instantiate(Plants.GetInstance().grassBaleObject,showElements[idx % showElements.Length].position,showElements[idx % showElements.Length].rotation);
+						newBale.transform.parent = showElements[idx % showElements.Length];
 						balesGO.Add(newBale);
 
                         BaleLoader.BaleLoad newBaleLoad = new BaleLoader.BaleLoad();
@@ -92,7 +91,7 @@ public class CargoBaleShow : MonoBehaviour {
                         newBaleLoad.isLoaded = false;
                         newBaleLoad.isLoading = false;
                         newBaleLoad.isMoving = false;
-                        newBaleLoad.currentPosition = before % 2;
+                        newBaleLoad.currentPosition = before++ % 2;
 
 
                         loader.balesCargo.Add(newBaleLoad);
@@ -116,8 +115,8 @@ public class CargoBaleShow : MonoBehaviour {
 				if(c.amount>shown.Count){
 					int before = balesGO.Count;
 					for(int i = shown.Count; i<c.amount; i++){
-						GameObject newBale = (GameObject)Instantiate(Plants.GetInstance().baleObject,showElements[idx].position,showElements[idx].rotation);
-						newBale.transform.parent = showElements[idx];
+						GameObject newBale = (GameObject)Instantiate(Plants.GetInstance().baleObject,showElements[idx % showElements.Length].position,showElements[idx % showElements.Length].rotation);
+						newBale.transform.parent = showElements[idx % showElements.Length];
 						balesGO.Add(newBale);
 
 
@@ -127,7 +126,7 @@ public class CargoBaleShow : MonoBehaviour {
                         newBaleLoad.isLoaded = false;
                         newBaleLoad.isLoading = false;
                         newBaleLoad.isMoving = false;
-                        newBaleLoad.currentPosition = before % 2;
+                        newBaleLoad.currentPosition = before++ % 2;
 
 
                         loader.balesCargo.Add(newBaleLoad);

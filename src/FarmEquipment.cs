@@ -296,9 +296,9 @@ public abstract class FarmEquipment : MonoBehaviour
 		}
 
 		if (cp != null) {
-			// If the entire stack weighs less than maxCapacity, all of it is taken; otherwise only
-			// as many units as fit.
-			if (cp.amount*cp.farmProdut.weight < maxCapacity) {
+			// If the entire stack weighs no more than maxCapacity, all of it is taken; otherwise
+			// only as many units as fit.
+			if (cp.amount*cp.farmProdut.weight <= maxCapacity) {
 				removedNum = cp.amount;
 				RemoveFromCargo (cp);
 				foreach (FarmEquipment child in connectedChildren) {

@@ -113,12 +113,10 @@ public class FieldTool : FarmEquipment
             if (currentConnectionType == ToolConectionType.STATIC)
             {
                 // Rotation follows the anchor at a rate scaled by speed, so a stationary player
-                // vehicle leaves the tool's heading where it was while an AI vehicle always turns
-                // it at a fixed 0.5.
+                // vehicle leaves the tool's heading where it was while an AI vehicle, or none,
+                // always turns it at a fixed 0.5.
                 float speed = 1;
-                // STATIC dereferences connectedVehicle without a null check, unlike the other
-                // branches.
-                if (connectedVehicle.isAIController)
+                if (connectedVehicle == null || connectedVehicle.isAIController)
                 {
                     speed = 0.5f;
                 } else

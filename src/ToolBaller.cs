@@ -49,7 +49,7 @@ public class ToolBaller : Tool {
                     if (plant.currentData.plantType == Plant.PlantTypes.WHEAT || plant.currentData.plantType == Plant.PlantTypes.CORN || plant.currentData.plantType == Plant.PlantTypes.RAPE)
                     {
                         //ball wheat
-                        baleType = Plant.PlantTypes.WHEAT;
+                        baleType = plant.currentData.plantType;
                         currentMaxCapacity = tmpMaxCapacityWheat;
                         tmpCapacity += plant.currentData.quantity;
                         plant.ClearPlant();

@@ -38,8 +38,8 @@ public class ToolSeeder : Tool
             if (plant.currentData.plantStage == 0 && plant.currentData.plantType == Plant.PlantTypes.NOTHING)
             {
                 CargoProduct product = null;
-                // Every cargo entry with stock seeds the tile in turn, so the last entry decides
-                // the plant type; an empty entry deactivates the tool.
+                // The first cargo entry with stock seeds the tile; an empty entry before it
+                // deactivates the tool.
                 foreach (CargoProduct cargoProduct in equipment.cargo)
                 {
                     if (cargoProduct.amount > 0)
@@ -71,14 +71,19 @@ public class ToolSeeder : Tool
                         cargoProduct.amount -= cargoProduct.farmProdut.consumption;
                         product = cargoProduct;
                         EventsManager.GetInstance().VehicleCapacityChanged(equipment);
+                        break;
                     }
                     else
                     {
                         equipment.SendAction(FarmVehicleAction.FarmBuildingActions.DEACTIVATE);
                     }
                 }
-                // Refill logic runs only once the cargo list is empty, which happens after the
-                // emptied product is removed on an earlier contact.
+                // Removal happens after the loop so the list is not modified while enumerated, and
+                // before the empty check, so running out refills or stops on this tile.
+                if (product != null && product.amount <= 0)
+                {
+                    equipment.cargo.Remove(product);
+                }
                 if (equipment.cargo.Count == 0 && equipment.isActive)
                 {
                     Vehicle v = (Vehicle)equipment.connectedParent;
@@ -129,11 +134,6 @@ public class ToolSeeder : Tool
                     {
                         equipment.SendAction(FarmVehicleAction.FarmBuildingActions.DEACTIVATE);
                     }
-                }
-                // Removal happens after the loop so the list is not modified while enumerated.
-                if (product != null && product.amount <= 0)
-                {
-                    equipment.cargo.Remove(product);
                 }
             }
         }

@@ -35,8 +35,8 @@ public class ToolSprayer : Tool
             CargoProduct product = null;
             if ((plant.currentData.plantStage >= 0 && plant.currentData.plantStage < 4) && plant.currentData.plantType != Plant.PlantTypes.NOTHING && !plant.currentData.isFertilized)
             {
-                // Both products are consumed from each entry that matches; fertilizing happens
-                // once regardless.
+                // The first entry of Pesticide or Manure in stock is consumed, and the tile is
+                // fertilized once.
                 foreach (CargoProduct cargoProduct in equipment.cargo)
                 {
                     if (cargoProduct.amount > 0 && cargoProduct.farmProdut.name == "Pesticide")
@@ -44,17 +44,25 @@ public class ToolSprayer : Tool
                         cargoProduct.amount -= cargoProduct.farmProdut.consumption;
                         product = cargoProduct;
                         EventsManager.GetInstance().VehicleCapacityChanged(equipment);
+                        break;
                     }
                     if (cargoProduct.amount > 0 && cargoProduct.farmProdut.name == "Manure")
                     {
                         cargoProduct.amount -= cargoProduct.farmProdut.consumption;
                         product = cargoProduct;
                         EventsManager.GetInstance().VehicleCapacityChanged(equipment);
+                        break;
                     }
                 }
                 if (product != null)
                 {
                     plant.FertilizePlant();
+                }
+                // An emptied product is dropped before the empty check, so running out refills or
+                // stops on this tile.
+                if (product != null && product.amount <= 0)
+                {
+                    equipment.cargo.Remove(product);
                 }
 
                 if (equipment.cargo.Count == 0 && equipment.isActive)
@@ -107,12 +115,6 @@ public class ToolSprayer : Tool
                         equipment.SendAction(FarmVehicleAction.FarmBuildingActions.DEACTIVATE);
                     }
                 }
-            }
-            // Checked outside the stage filter so emptied products are still dropped after any
-            // contact.
-            if (product != null && product.amount <= 0)
-            {
-                equipment.cargo.Remove(product);
             }
         }
     }

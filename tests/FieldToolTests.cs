@@ -237,11 +237,11 @@ public class FieldToolTests
 
 			bool refilled = ai && autoSeeds;
 			Assert.Equal(T.CORN, w.tiles[0].currentData.plantType);
-			Assert.Equal(T.NOTHING, w.tiles[1].currentData.plantType);
+			Assert.Equal(refilled ? T.CORN : T.NOTHING, w.tiles[1].currentData.plantType);
 			Assert.Equal(notes, NotesSince(count));
 			Assert.Equal(refilled, w.rig.isActive);
 			Assert.Equal(refilled, w.rigTractor.isAIController);
-			Assert.Equal(refilled ? 100 : 0, w.rig.GetCapacity());
+			Assert.Equal(refilled ? 99 : 0, w.rig.GetCapacity());
 			Assert.Equal(refilled ? 50 : 150, stock.amount);
 			Assert.Empty(Host.errors);
 		}
@@ -290,6 +290,37 @@ public class FieldToolTests
 			Assert.True(w.tiles[0].currentData.isFertilized);
 			Assert.True(w.farm.needUpdate);
 			Assert.Equal(4, w.rig.GetCargo(manure).amount);
+		}
+	}
+
+	/// <summary>
+	/// The AI sprayer refills on the tile where its last product runs out, so the next tile is sprayed too.
+	/// </summary>
+	[Fact]
+	public void Sprayer_RefillsWhereItRunsOut()
+	{
+		using (World w = new World())
+		{
+			w.Farm(0, 2);
+			ToolSprayer sprayer = w.Rig<ToolSprayer>(new Vector3(1, 2, 1), 100, 0);
+			FarmProduct pesticide = sprayer.productToUse = World.Product("Pesticide");
+			sprayer.aiTakeBuilding = World.Store("Silo", pesticide);
+			FarmBuildingUpgrade upgrade = World.AIUpgrade("AIAutoSeeds");
+			w.OpenFarm();
+			upgrade.Buy(1, upgrade.coinPrice);
+			sprayer.aiTakeBuilding.GetProduct(pesticide).amount = 5;
+			w.rig.AddCargo(pesticide, 1);
+			w.Tile(0, T.CORN, 0, 12);
+			w.Tile(1, T.WHEAT, 1, 11);
+			w.rigTractor.StartAI();
+			w.RigOn();
+
+			w.DriveTo(0);
+			w.DriveTo(2);
+
+			Assert.Equal(new[] { true, true }, w.tiles.Select(t => t.currentData.isFertilized));
+			Assert.Equal(3, sprayer.aiTakeBuilding.GetProduct(pesticide).amount);
+			Assert.Empty(Host.errors);
 		}
 	}
 
@@ -455,8 +486,10 @@ public class FieldToolTests
 		plants.grassBaleObject.AddComponent<Bale>().baleType = T.GRASS;
 	}
 
-	[Fact]
-	public void Job15_Bale()
+	[Theory]
+	[InlineData(T.WHEAT)]
+	[InlineData(T.CORN)]
+	public void Job15_Bale(T crop)
 	{
 		using (World w = new World())
 		{
@@ -465,8 +498,8 @@ public class FieldToolTests
 			baler.baleSpawnPosition = w.Make("Spawn", w.rig.transform, new Vector3(0, 1, 0)).transform;
 			baler.baleEndPosition = w.Make("End", w.rig.transform, new Vector3(0, 1, -2)).transform;
 			GameSlots.GameSlot slot = w.OpenFarm();
-			w.Tile(0, T.WHEAT, 5, 1200);
-			w.Tile(1, T.WHEAT, 5, 1200);
+			w.Tile(0, crop, 5, 1200);
+			w.Tile(1, crop, 5, 1200);
 			w.RigOn();
 
 			w.DriveTo(0);

@@ -106,6 +106,10 @@ public class VehicleTests
 			Host.Frame();
 			Assert.Equal(0, show.showElements.Sum(e => e.childCount));
 			Assert.Empty(show.loader.balesCargo);
+
+			tool.AddCargo(hay, 3);
+			Assert.Equal(new[] { 2, 1 }, show.showElements.Select(e => e.childCount));
+			Assert.Equal(new[] { 0, 1, 0 }, show.loader.balesCargo.Select(l => l.currentPosition));
 			Assert.Empty(Host.errors);
 		}
 	}
