@@ -22,23 +22,24 @@ public class DelayedSell : MonoBehaviour {
             try
             {
                 XmlSerializer serializer = new XmlSerializer(typeof(List<DelayedProduct>));
-                FileStream file = File.Open(Application.persistentDataPath +"/delayed_"+GameController.getInstance().currentSlot.ToString()+".mg", FileMode.Open);
-
-                XmlReaderSettings settings = new XmlReaderSettings();
-                // DTD processing is off and there is no resolver, so the save file cannot pull in
-                // external entities.
-                settings.DtdProcessing = DtdProcessing.Prohibit;
-                settings.XmlResolver = null;
-                products=(List<DelayedProduct>) serializer.Deserialize(XmlReader.Create(file, settings));
-
-                // Starts the payout loop at most once, whether the first call is Load or Save.
-                if(!isCheckStarted)
+                using (FileStream file = File.Open(Application.persistentDataPath +"/delayed_"+GameController.getInstance().currentSlot.ToString()+".mg", FileMode.Open))
                 {
-                    isCheckStarted=true;
-                    StartCoroutine("Check");
-                }
+                    XmlReaderSettings settings = new XmlReaderSettings();
+                    // DTD processing is off and there is no resolver, so the save file cannot pull in
+                    // external entities.
+                    settings.DtdProcessing = DtdProcessing.Prohibit;
+                    settings.XmlResolver = null;
+                    products=(List<DelayedProduct>) serializer.Deserialize(XmlReader.Create(file, settings));
 
-                file.Close();
+                    // Starts the payout loop at most once, whether the first call is Load or Save.
+                    if(!isCheckStarted)
+                    {
+                        isCheckStarted=true;
+                        StartCoroutine("Check");
+                    }
+
+                    file.Close();
+                }
             }
             catch(Exception e)
             {
@@ -95,9 +96,11 @@ public class DelayedSell : MonoBehaviour {
         try
         {
             XmlSerializer serializer = new XmlSerializer(typeof(List<DelayedProduct>));
-            FileStream file = File.Create(Application.persistentDataPath + "/delayed_"+GameController.getInstance().currentSlot.ToString()+".mg");
-            serializer.Serialize(file, products);
-            file.Close();
+            using (FileStream file = File.Create(Application.persistentDataPath + "/delayed_"+GameController.getInstance().currentSlot.ToString()+".mg"))
+            {
+                serializer.Serialize(file, products);
+                file.Close();
+            }
 
             if(!isCheckStarted)
             {

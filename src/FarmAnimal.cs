@@ -127,11 +127,11 @@ public class FarmAnimal : FarmProduct {
 								// Integer division happens before rounding, so 23 units at 8 per
 								// period covers 2 periods.
 								int usedInNewUnit=Mathf.RoundToInt(consumeProduct.amount/(consumeObj.units*amountTotal.amount));
-								usedUnits+=usedInNewUnit;
+								usedUnits+=usedInNewUnit*amountTotal.amount*consumeObj.units;
 								usedSource+=usedInNewUnit;
 								consumeProduct.amount=0;
 								sourceIterations-=usedInNewUnit;
-								multiplierSum+=usedInNewUnit*consumeObj.multiplayer;
+								multiplierSum+=usedInNewUnit*amountTotal.amount*consumeObj.units*consumeObj.multiplayer;
 								if(usedSource>=iterations)
 								{
 									usedSource=iterations;

@@ -46,16 +46,17 @@ public class FarmAssistants
 			try
 			{
 				XmlSerializer serializer = new XmlSerializer(typeof(List<FarmAssistant>));
-				FileStream file = File.Open(Application.persistentDataPath + "/assistances.mg", FileMode.Open);
-
-				XmlReaderSettings settings = new XmlReaderSettings();
-				settings.DtdProcessing = DtdProcessing.Prohibit;
-				settings.XmlResolver = null;
-				// If the file fails to parse, the error is only logged and the current list is
-				// kept.
-				assistances=(List<FarmAssistant>) serializer.Deserialize(XmlReader.Create(file, settings));
+				using (FileStream file = File.Open(Application.persistentDataPath + "/assistances.mg", FileMode.Open))
+				{
+					XmlReaderSettings settings = new XmlReaderSettings();
+					settings.DtdProcessing = DtdProcessing.Prohibit;
+					settings.XmlResolver = null;
+					// If the file fails to parse, the error is only logged and the current list is
+					// kept.
+					assistances=(List<FarmAssistant>) serializer.Deserialize(XmlReader.Create(file, settings));
 				
-				file.Close();
+					file.Close();
+				}
 			}
 			catch(Exception e)
 			{
@@ -69,14 +70,15 @@ public class FarmAssistants
 		try
 		{
 			XmlSerializer serializer = new XmlSerializer(typeof(List<FarmAssistant>));
-			FileStream file = File.Create(Application.persistentDataPath + "/assistances.mg");
-
-			serializer.Serialize(file, assistances);
-			file.Close();
+			using (FileStream file = File.Create(Application.persistentDataPath + "/assistances.mg"))
+			{
+				serializer.Serialize(file, assistances);
+				file.Close();
+			}
 		}
-		catch(Exception)
+		catch(Exception e)
 		{
-			Debug.Log("Save Error");
+			Debug.Log(e.Message);
 		}
 	}
 

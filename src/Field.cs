@@ -113,6 +113,7 @@ public class Field : MonoBehaviour {
 			tex.LoadImage(imageData);
 			// LoadImage resizes tex to the image's own size. Blit then scales it to fit texture.
 			Graphics.Blit(tex, texture );
+			Destroy(tex);
 		}catch(Exception) {
 			Graphics.Blit(ctrlTexture, texture );
 		}

@@ -77,10 +77,11 @@ public class Fields : MonoBehaviour {
 	public void SaveBales() {
 		BinaryFormatter binary = new BinaryFormatter();
 		// This name has no separator before the slot number, unlike the per-field files.
-		FileStream fs = File.Create(Application.persistentDataPath + "/field_bales"+GameController.getInstance().currentSlot+".mg");
-
-		binary.Serialize(fs, bales);
-		fs.Close();
+		using (FileStream fs = File.Create(Application.persistentDataPath + "/field_bales"+GameController.getInstance().currentSlot+".mg"))
+		{
+			binary.Serialize(fs, bales);
+			fs.Close();
+		}
 	}
 
 	public void LoadBales() {
@@ -90,23 +91,24 @@ public class Fields : MonoBehaviour {
 			// Only the listed save types may be rebuilt. Any other type stops the load with a
 			// SerializationException.
 			binary.Binder = new SaveDataBinder();
-			FileStream fs = File.Open(Application.persistentDataPath + "/field_bales"+GameController.getInstance().currentSlot+".mg", FileMode.Open);
+			using (FileStream fs = File.Open(Application.persistentDataPath + "/field_bales"+GameController.getInstance().currentSlot+".mg", FileMode.Open))
+			{
+				List<Bale.BaleData> _bales = (List<Bale.BaleData>)binary.Deserialize(fs);
+				bales = _bales ;
 
-			List<Bale.BaleData> _bales = (List<Bale.BaleData>)binary.Deserialize(fs);
-			bales = _bales ;
-
-			GameObject _baleObject;
-			foreach(Bale.BaleData baleData in bales) {
-				// Each saved bale respawns from the object of its kind with physics enabled and
-				// keeps its saved record as data.
-				_baleObject = Instantiate(baleData.baleType == Plant.PlantTypes.GRASS ? Plants.GetInstance().grassBaleObject : Plants.GetInstance().baleObject);
-				_baleObject.transform.position = baleData.getPosition();
-				_baleObject.transform.rotation = baleData.getRotation();
-				_baleObject.GetComponent<Bale>().data = baleData;
-				_baleObject.GetComponent<Rigidbody>().isKinematic = false;
-				_baleObject.GetComponent<Rigidbody>().useGravity = true;
+				GameObject _baleObject;
+				foreach(Bale.BaleData baleData in bales) {
+					// Each saved bale respawns from the object of its kind with physics enabled and
+					// keeps its saved record as data.
+					_baleObject = Instantiate(baleData.baleType == Plant.PlantTypes.GRASS ? Plants.GetInstance().grassBaleObject : Plants.GetInstance().baleObject);
+					_baleObject.transform.position = baleData.getPosition();
+					_baleObject.transform.rotation = baleData.getRotation();
+					_baleObject.GetComponent<Bale>().data = baleData;
+					_baleObject.GetComponent<Rigidbody>().isKinematic = false;
+					_baleObject.GetComponent<Rigidbody>().useGravity = true;
+				}
+				fs.Close();
 			}
-			fs.Close();
 		}
 
 
@@ -115,10 +117,11 @@ public class Fields : MonoBehaviour {
 	public void Save( Field field ) {
 		BinaryFormatter binary = new BinaryFormatter();
 		// The name contains a space after "field_". Save and Load must build it identically.
-		FileStream fs = File.Create(Application.persistentDataPath + "/field_ "+field.index.ToString()+"_"+GameController.getInstance().currentSlot+".mg");
-
-		binary.Serialize(fs, field.allPlants);
-		fs.Close();
+		using (FileStream fs = File.Create(Application.persistentDataPath + "/field_ "+field.index.ToString()+"_"+GameController.getInstance().currentSlot+".mg"))
+		{
+			binary.Serialize(fs, field.allPlants);
+			fs.Close();
+		}
 	}
 
 	public void Load( Field field ) {
@@ -127,23 +130,25 @@ public class Fields : MonoBehaviour {
 
 			BinaryFormatter binary = new BinaryFormatter();
 			binary.Binder = new SaveDataBinder();
-			FileStream fs = File.Open(Application.persistentDataPath + "/field_ "+field.index.ToString()+"_"+GameController.getInstance().currentSlot+".mg", FileMode.Open);
+			using (FileStream fs = File.Open(Application.persistentDataPath + "/field_ "+field.index.ToString()+"_"+GameController.getInstance().currentSlot+".mg", FileMode.Open))
+			{
+				_plants = (List<Field.PlantData>)binary.Deserialize(fs);
+				field.allPlants = _plants;
+				field.plants.SetPlants(_plants);
 
-			_plants = (List<Field.PlantData>)binary.Deserialize(fs);
-			field.allPlants = _plants;
-			field.plants.SetPlants(_plants);
-
-			foreach(Field.PlantData plant in field.allPlants) {
-				// PlantTypes value 0 counts as unseeded and is not tracked for growth.
-				if (plant.plantType != 0) {
-					field.seededPlants.Add( plant );
+				foreach(Field.PlantData plant in field.allPlants) {
+					// PlantTypes value 0 counts as unseeded and is not tracked for growth.
+					if (plant.plantType != 0) {
+						field.seededPlants.Add( plant );
+					}
 				}
-			}
 
-			fs.Close();
+				fs.Close();
+			}
 		}else {
 			// Without a save file, each child of plants gets one entry indexed by child order with
-			// the field defaults. plantTime 0 makes these overdue at once.
+			// the field defaults, tracked for growth like loaded ones. plantTime 0 makes these
+			// overdue at once.
 			for(int i = 0, len = field.plants.transform.childCount; i < len; i++ ) {
 				Field.PlantData plant = new Field.PlantData();
 				plant.index = i;
@@ -152,6 +157,9 @@ public class Fields : MonoBehaviour {
 				plant.plantTime = 0;
 				plant.quantity = field.defaultQuantity;
 				field.allPlants.Add( plant );
+				if (plant.plantType != 0) {
+					field.seededPlants.Add( plant );
+				}
 			}
 			field.plants.SetPlants(field.allPlants);
 

@@ -59,7 +59,7 @@ public class FieldToolTests
 			List<Field.PlantData> plants = w.farm.allPlants;
 			Assert.True(plants[0].isFertilized);
 			Assert.Equal(new[] { T.WHEAT, T.CORN, T.WHEAT }, plants.Select(p => p.plantType));
-			Assert.Equal(new[] { 2, 0, 2 }, plants.Select(p => p.plantStage));
+			Assert.Equal(new[] { 4, 0, 4 }, plants.Select(p => p.plantStage));
 			Assert.True(plants[1].plantTime > 0);
 			Assert.Equal(plants, w.farm.seededPlants);
 			Assert.Same(plants[1], w.farm.plants.plants[1].currentData);

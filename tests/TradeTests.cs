@@ -34,9 +34,9 @@ public class TradeTests
 
 	/// <summary>
 	/// Two cows eating 2 hay (then silage) each per 60 s period and giving 3 milk (weight 2) each,
-	/// their update due 130 s ago: three periods.
+	/// scaled by the feed's multiplier, their update due 130 s ago: three periods.
 	/// </summary>
-	static FarmAnimal Herd(int hay, int silage, int dairyCapacity)
+	static FarmAnimal Herd(int hay, int silage, int dairyCapacity, float silageMulti = 1f)
 	{
 		FarmProduct hayP = World.Product("Hay"), silageP = World.Product("Silage"), milk = World.Product("Milk", 2);
 		FarmAnimal cow = World.Animal("Cow");
@@ -44,9 +44,9 @@ public class TradeTests
 		cow.building = World.Building<FarmBuilding>("Shed", 0, b => b.animals = new[] { cow }, cow);
 		cow.consume = new[] {
 			new FarmAnimal.FarmProductConsume { product = hayP, units = 2, building = silo },
-			new FarmAnimal.FarmProductConsume { product = silageP, units = 2, building = silo }
+			new FarmAnimal.FarmProductConsume { product = silageP, units = 2, building = silo, multiplayer = silageMulti }
 		};
-		cow.produce = new[] { new FarmAnimal.FarmProductProduce { product = milk, units = 3, building = World.Building("Dairy", dairyCapacity, milk) } };
+		cow.produce = new[] { new FarmAnimal.FarmProductProduce { product = milk, units = 3, isModified = true, building = World.Building("Dairy", dairyCapacity, milk) } };
 		cow.building.GetProduct(cow).amount = 2;
 		silo.GetProduct(hayP).amount = hay;
 		silo.GetProduct(silageP).amount = silage;
@@ -518,13 +518,14 @@ public class TradeTests
 	[InlineData(8, 100, 50, 0, 96, 18, 1, 0)]
 	[InlineData(8, 0, 50, 0, 0, 12, 2, 0)]
 	[InlineData(100, 0, 20, 88, 0, 10, 0, 1)]
-	public void AnimalShortagesAndOverflow(int hay, int silage, int dairy, int hayLeft, int silageLeft, int milk, int noFood, int spaceFull)
+	[InlineData(8, 100, 50, 0, 96, 24, 1, 0, 2f)]
+	public void AnimalShortagesAndOverflow(int hay, int silage, int dairy, int hayLeft, int silageLeft, int milk, int noFood, int spaceFull, float silageMulti = 1f)
 	{
 		using (World w = new World())
 		{
 			w.Core();
 			w.WakeWithSlot();
-			FarmAnimal cow = Herd(hay, silage, dairy);
+			FarmAnimal cow = Herd(hay, silage, dairy, silageMulti);
 			List<MGNotifications.Notification> sent = MGNotifications.GetInstance().notifications;
 			int before = sent.Count;
 			cow.Refresh();
