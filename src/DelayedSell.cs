@@ -37,8 +37,6 @@ public class DelayedSell : MonoBehaviour {
                         isCheckStarted=true;
                         StartCoroutine("Check");
                     }
-
-                    file.Close();
                 }
             }
             catch(Exception e)
@@ -99,7 +97,6 @@ public class DelayedSell : MonoBehaviour {
             using (FileStream file = File.Create(Application.persistentDataPath + "/delayed_"+GameController.getInstance().currentSlot.ToString()+".mg"))
             {
                 serializer.Serialize(file, products);
-                file.Close();
             }
 
             if(!isCheckStarted)

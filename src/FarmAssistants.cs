@@ -54,8 +54,6 @@ public class FarmAssistants
 					// If the file fails to parse, the error is only logged and the current list is
 					// kept.
 					assistances=(List<FarmAssistant>) serializer.Deserialize(XmlReader.Create(file, settings));
-				
-					file.Close();
 				}
 			}
 			catch(Exception e)
@@ -73,7 +71,6 @@ public class FarmAssistants
 			using (FileStream file = File.Create(Application.persistentDataPath + "/assistances.mg"))
 			{
 				serializer.Serialize(file, assistances);
-				file.Close();
 			}
 		}
 		catch(Exception e)

@@ -80,7 +80,6 @@ public class Fields : MonoBehaviour {
 		using (FileStream fs = File.Create(Application.persistentDataPath + "/field_bales"+GameController.getInstance().currentSlot+".mg"))
 		{
 			binary.Serialize(fs, bales);
-			fs.Close();
 		}
 	}
 
@@ -107,7 +106,6 @@ public class Fields : MonoBehaviour {
 					_baleObject.GetComponent<Rigidbody>().isKinematic = false;
 					_baleObject.GetComponent<Rigidbody>().useGravity = true;
 				}
-				fs.Close();
 			}
 		}
 
@@ -120,7 +118,6 @@ public class Fields : MonoBehaviour {
 		using (FileStream fs = File.Create(Application.persistentDataPath + "/field_ "+field.index.ToString()+"_"+GameController.getInstance().currentSlot+".mg"))
 		{
 			binary.Serialize(fs, field.allPlants);
-			fs.Close();
 		}
 	}
 
@@ -142,8 +139,6 @@ public class Fields : MonoBehaviour {
 						field.seededPlants.Add( plant );
 					}
 				}
-
-				fs.Close();
 			}
 		}else {
 			// Without a save file, each child of plants gets one entry indexed by child order with
