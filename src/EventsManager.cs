@@ -96,15 +96,11 @@ public class EventsManager : MonoBehaviour {
 	public delegate void HideVehicleAction(VehicleAction currentAction);
 	public static event HideVehicleAction OnHideVehicleAction;
 
-	/// <summary>
-	/// The delegate and event names are crossed: OnRefreshResources uses AmountChangeAction and
-	/// OnAmountChange uses RefreshResourcesAction. Keep each event's name when subscribing.
-	/// </summary>
-	public delegate void AmountChangeAction();
-	public static event AmountChangeAction OnRefreshResources;
-
 	public delegate void RefreshResourcesAction();
-	public static event RefreshResourcesAction OnAmountChange;
+	public static event RefreshResourcesAction OnRefreshResources;
+
+	public delegate void AmountChangeAction();
+	public static event AmountChangeAction OnAmountChange;
 
 	/// <summary>
 	/// Cached the first time GetInstance finds the component, and only then.

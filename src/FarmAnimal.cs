@@ -36,7 +36,7 @@ public class FarmAnimal : FarmProduct {
 		MGPaymentSystem.OnCoinChange-=CheckUpgrades;
 	}
 
-	public FarmProductProduce GetProductProduct(FarmProduct prod)
+	public FarmProductProduce GetProductProduce(FarmProduct prod)
 	{
 		foreach(FarmProductProduce p in produce)
 		{
@@ -95,14 +95,14 @@ public class FarmAnimal : FarmProduct {
 			}
 			else
 			{
-				int saved_tile = PlayerPrefs.GetInt("building_"+productName+"_"+GameController.getInstance().currentSlot+"_next_update");
+				int saved_time = PlayerPrefs.GetInt("building_"+productName+"_"+GameController.getInstance().currentSlot+"_next_update");
 			
-				if(saved_tile<=cur_time)
+				if(saved_time<=cur_time)
 				{
 					// Counts the due period plus every full period after it. With a 60 s refresh
 					// and a due time 130 s ago, that gives 130/60+1 = 3. A refreshTime of 0
 					// divides by zero here.
-					int iterations=System.Convert.ToInt32((cur_time-saved_tile)/totalRefreshTime)+1;
+					int iterations=System.Convert.ToInt32((cur_time-saved_time)/totalRefreshTime)+1;
 					
 					//Refresh
 					int sourceIterations=iterations;

@@ -45,8 +45,8 @@ public class FarmEconomy : MonoBehaviour
                     // Drifts around the base price rather than the last price, so the drift never
                     // accumulates. With maxSpread 0.1, base 50 and multiplier 1.2, the result
                     // falls between 54 and 66.
-                    float priceS = UnityEngine.Random.Range(-maxSpread, maxSpread);
-                    p.currentPrice = Mathf.Round((p.product.coinPrice + (p.product.coinPrice * priceS)) * multi);
+                    float spread = UnityEngine.Random.Range(-maxSpread, maxSpread);
+                    p.currentPrice = Mathf.Round((p.product.coinPrice + (p.product.coinPrice * spread)) * multi);
                 }
             }
         }

@@ -279,16 +279,16 @@ public abstract class FarmEquipment : MonoBehaviour
 		int removedNum = 0;
 
 		if (HasCargo (product)) {
-			foreach (CargoProduct productr in cargo) {
-				if (productr.farmProdut == product) {
-					cp = productr;
+			foreach (CargoProduct cargoProduct in cargo) {
+				if (cargoProduct.farmProdut == product) {
+					cp = cargoProduct;
 				}
 			}
 			if (cp == null) {
 				foreach (FarmEquipment child in connectedChildren) {
-					foreach (CargoProduct productr in child.cargo) {
-						if (productr.farmProdut == product) {
-							cp = productr;
+					foreach (CargoProduct cargoProduct in child.cargo) {
+						if (cargoProduct.farmProdut == product) {
+							cp = cargoProduct;
 						}
 					}
 				}
@@ -464,11 +464,11 @@ public abstract class FarmEquipment : MonoBehaviour
 		if (cargo.Count > 0) {
 			vd.products = new CargoProductSave[cargo.Count];
 
-			int numA = 0;
+			int index = 0;
 			foreach (CargoProduct cp in cargo) {
 				// Only the vehicle's own cargo is written; children save their own.
-				vd.products [numA] = cp.getSaveData ();
-				numA++;
+				vd.products [index] = cp.getSaveData ();
+				index++;
 			}
 		}else{
 			vd.products = new CargoProductSave[0];

@@ -134,8 +134,8 @@ public class Fields : MonoBehaviour {
 				field.plants.SetPlants(_plants);
 
 				foreach(Field.PlantData plant in field.allPlants) {
-					// PlantTypes value 0 counts as unseeded and is not tracked for growth.
-					if (plant.plantType != 0) {
+					// NOTHING counts as unseeded and is not tracked for growth.
+					if (plant.plantType != Plant.PlantTypes.NOTHING) {
 						field.seededPlants.Add( plant );
 					}
 				}
@@ -152,7 +152,7 @@ public class Fields : MonoBehaviour {
 				plant.plantTime = 0;
 				plant.quantity = field.defaultQuantity;
 				field.allPlants.Add( plant );
-				if (plant.plantType != 0) {
+				if (plant.plantType != Plant.PlantTypes.NOTHING) {
 					field.seededPlants.Add( plant );
 				}
 			}

@@ -17,12 +17,12 @@ public class FuelBuildingActivator : BuildingTrigger
         // button instead of refuelling.
         if (Player.GetInstance().GetActiveVehicle() != null)
         {
-            bool goBack = false;
+            bool carriesFuel = false;
             foreach (FarmProduct p in Player.GetInstance().GetActiveVehicle().vehicleObject.canPickUp)
             {
                 if (p.productName == fuel.productName)
                 {
-                    goBack = true;
+                    carriesFuel = true;
                 }
             }
             if (Player.GetInstance().GetActiveVehicle().fieldTool != null)
@@ -31,12 +31,12 @@ public class FuelBuildingActivator : BuildingTrigger
                 {
                     if (p.productName == fuel.productName)
                     {
-                        goBack = true;
+                        carriesFuel = true;
                     }
                 }
             }
 
-            if (goBack)
+            if (carriesFuel)
             {
                 EventsManager.GetInstance().ShowBuildingButton(building, false);
                 return;

@@ -221,14 +221,14 @@ public class ProductDealerBox : MonoBehaviour
 
 				// Buying only pays for the part above what is already carried; selling only covers
 				// up to what is carried.
-				int u = (int)slider.value - cp.amount; if (u < 0) u = 0; 
-				buyPrice.text = "" + (u * product.coinPrice);
+				int buyUnits = (int)slider.value - cp.amount; if (buyUnits < 0) buyUnits = 0; 
+				buyPrice.text = "" + (buyUnits * product.coinPrice);
 
-				int v = ((int)slider.value);
-				if (v > cp.amount) {
-					v = cp.amount;
+				int sellUnits = ((int)slider.value);
+				if (sellUnits > cp.amount) {
+					sellUnits = cp.amount;
 				}
-				sellPrice.text = "" + (v * product.sellCoinPrice);
+				sellPrice.text = "" + (sellUnits * product.sellCoinPrice);
 				sellButton.SetActive (true);
 			} else {
 				slider.value = 0;
@@ -260,27 +260,27 @@ public class ProductDealerBox : MonoBehaviour
 			
 			if (tmpProduct != null) {
 
-				int u = (int)slider.value - tmpProduct.amount; if (u < 0) u = 0; 
+				int buyUnits = (int)slider.value - tmpProduct.amount; if (buyUnits < 0) buyUnits = 0; 
 
 
-				int v = ((int)slider.value);
-				if (v > tmpProduct.amount) {
-					v = tmpProduct.amount;
+				int sellUnits = ((int)slider.value);
+				if (sellUnits > tmpProduct.amount) {
+					sellUnits = tmpProduct.amount;
 				}
 
 				// Prices are per pack, and integer division truncates: 25 units at 12 coins with
 				// unit_pack 10 cost 300 / 10 = 30.
-				int b = u * product.coinPrice / product.unit_pack;
-				int c = v * product.sellCoinPrice / product.unit_pack;
+				int buyCoins = buyUnits * product.coinPrice / product.unit_pack;
+				int sellCoins = sellUnits * product.sellCoinPrice / product.unit_pack;
 
-				buyPrice.text = "" + b;
-				sellPrice.text = "" + c;
+				buyPrice.text = "" + buyCoins;
+				sellPrice.text = "" + sellCoins;
 			}else{
-				int b = Mathf.FloorToInt(slider.value * product.coinPrice / product.unit_pack);
-				int c = Mathf.FloorToInt(slider.value * product.sellCoinPrice / product.unit_pack);
+				int buyCoins = Mathf.FloorToInt(slider.value * product.coinPrice / product.unit_pack);
+				int sellCoins = Mathf.FloorToInt(slider.value * product.sellCoinPrice / product.unit_pack);
 
-				buyPrice.text = "" + b;
-				sellPrice.text = "" + c;
+				buyPrice.text = "" + buyCoins;
+				sellPrice.text = "" + sellCoins;
 			}
 		}
 	}

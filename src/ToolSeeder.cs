@@ -1,4 +1,3 @@
-using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
@@ -7,7 +6,6 @@ using UnityEngine;
 /// </summary>
 public class ToolSeeder : Tool
 {
-    static Dictionary<string, int> od;
     public FarmBuilding aiTakeBuilding;
 
     public Transform drawPosition;

@@ -45,11 +45,11 @@ namespace UnityStandardAssets.Utility
         private void OnDrawGizmos(){
 
             if(points2.Count > 0){
-                var g1 = points2[0];
-                Gizmos.DrawCube(g1, Vector3.one / 2f);
-                foreach(var g in points2){
-                    Gizmos.DrawLine(g1, g);
-                    g1 = g;
+                var previous = points2[0];
+                Gizmos.DrawCube(previous, Vector3.one / 2f);
+                foreach(var point in points2){
+                    Gizmos.DrawLine(previous, point);
+                    previous = point;
                 }
                 
                 // Waypoints is only assigned by Init, so these cubes assume Init has run.
@@ -83,26 +83,26 @@ namespace UnityStandardAssets.Utility
 
             circuit = GameObject.Find("Waypoints").GetComponent<WaypointCircuit>();
             var angle = Quaternion.Angle(car.gameObject.transform.rotation, Quaternion.Euler(new Vector3(0,0, 0)));
-            var current = true;
+            var alongX = true;
             
             // Quaternion.Angle is 0 to 180, so this range catches headings near world +x or -x.
             // Those use WaypointsX, with lanes along x and steps along z.
             if(angle > 45 && angle < 135){ 
                 waypoints=circuit.WaypointsX;
-                current = true;
+                alongX = true;
             } else {
                 waypoints=circuit.Waypoints;
-                current = false;
+                alongX = false;
             }
 
             Transform tempStart = null;
             // Only waypoints closer than 1000 units can become the start.
-            var md = 1000f;
+            var minDistance = 1000f;
 
             foreach(var t in waypoints){
                 var d = Vector3.Distance(t.position, car.gameObject.transform.position);
-                if(md > d){
-                    md = d;
+                if(minDistance > d){
+                    minDistance = d;
                     tempStart = t;
                 }
             }
@@ -115,9 +115,9 @@ namespace UnityStandardAssets.Utility
 
             // Integer division: size 5 gives 48 / 5 = 9, so 8 more points. Any size above 24 adds
             // none, leaving no point 1 for progressNum.
-            int xx = Mathf.FloorToInt((48/ size)) - 1;
+            int morePoints = Mathf.FloorToInt((48/ size)) - 1;
 
-            if(current){ 
+            if(alongX){ 
                 Debug.Log("XSIDE");
                 if(tempStart.localPosition.z > 0){dir = -1f; start = waypoints[0]; end = waypoints[waypoints.Length-1]; } else { dir = 1f; start = waypoints[waypoints.Length-1]; end = waypoints[0];}
                 float a = 26f;
@@ -126,7 +126,7 @@ namespace UnityStandardAssets.Utility
                 
                 // Each pass appends one point, so points2[i] is always the latest. Even passes
                 // cross 26 units and flip side; odd passes step one width along dir.
-                for(int i = 0; i< xx; i = i + 1){
+                for(int i = 0; i< morePoints; i = i + 1){
                     Vector3 temp;
                     if (i % 2 == 0){ temp = points2[i] + new Vector3(a, 0, 0); a *= -1;} else {
                         temp = points2[i] + new Vector3(0, 0, dir * size); 
@@ -146,7 +146,7 @@ namespace UnityStandardAssets.Utility
                 if(tempStart.localPosition.z > 0){ a = -26; } else { a = 26; }
                 
                 // Same plan with the axes swapped: lanes along z, steps along x.
-                for(int i = 0; i< xx; i = i + 1){
+                for(int i = 0; i< morePoints; i = i + 1){
                     Vector3 temp;
                     if (i % 2 == 0){ temp = points2[i] + new Vector3(0, 0, a); a *= -1;} else {
                         temp = points2[i] + new Vector3(dir * size, 0, 0); 

@@ -46,10 +46,10 @@ namespace UnityStandardAssets.Vehicles.Car
                 
                 // Checks once a second, so vehicleDetected can lag by up to that long.
                 yield return new WaitForSeconds(1f);
-                RaycastHit jj;
+                RaycastHit hit;
                 // A capsule of radius 0.5, from rayCastPosition to one unit above it, swept 3
                 // units forward, hitting only the Vehicle layer.
-                if (Physics.CapsuleCast(rayCastPosition.position, rayCastPosition.position + transform.up, 0.5f, transform.forward, out jj, 3f, 1<<LayerMask.NameToLayer("Vehicle")))
+                if (Physics.CapsuleCast(rayCastPosition.position, rayCastPosition.position + transform.up, 0.5f, transform.forward, out hit, 3f, 1<<LayerMask.NameToLayer("Vehicle")))
                 {
                     vehicleDetected = true;
                     
@@ -96,8 +96,8 @@ namespace UnityStandardAssets.Vehicles.Car
                     }
                     transform.rotation = Quaternion.Slerp(transform.rotation, targetTilt, Time.deltaTime);
                 }
-                foreach(var e in m_CarController.WheelMeshes){
-                    e.transform.rotation *= Quaternion.AngleAxis(speed * -2f, Vector3.left);
+                foreach(var wheel in m_CarController.WheelMeshes){
+                    wheel.transform.rotation *= Quaternion.AngleAxis(speed * -2f, Vector3.left);
                 }
                 // Position is set directly each physics step, not through the Rigidbody.
                 transform.position += transform.forward * Time.deltaTime * speed;
