@@ -41,9 +41,9 @@ public class CargoBaleShow : MonoBehaviour {
 		GameObject newBale;
 
 		if (product == hayBale) {
-			newBale = (GameObject)Instantiate (Plants.GetInstance ().grassBaleObject, showElements [idx % 2].position, showElements [idx % 2].rotation);
+			newBale = Instantiate (Plants.GetInstance ().grassBaleObject, showElements [idx % 2].position, showElements [idx % 2].rotation);
 		} else {
-			newBale = (GameObject)Instantiate (Plants.GetInstance ().baleObject, showElements [idx % 2].position, showElements [idx % 2].rotation);
+			newBale = Instantiate (Plants.GetInstance ().baleObject, showElements [idx % 2].position, showElements [idx % 2].rotation);
 		}
 
         newBale.transform.parent = showElements[idx%2];
@@ -81,7 +81,7 @@ public class CargoBaleShow : MonoBehaviour {
 					
 					// idx advances once per new bale and wraps round the show points.
 					for(int i = shown.Count; i<c.amount; i++){
-						GameObject newBale = (GameObject)Instantiate(Plants.GetInstance().grassBaleObject,showElements[idx % showElements.Length].position,showElements[idx % showElements.Length].rotation);
+						GameObject newBale = Instantiate(Plants.GetInstance().grassBaleObject,showElements[idx % showElements.Length].position,showElements[idx % showElements.Length].rotation);
 						newBale.transform.parent = showElements[idx % showElements.Length];
 						balesGO.Add(newBale);
 
@@ -115,7 +115,7 @@ public class CargoBaleShow : MonoBehaviour {
 				if(c.amount>shown.Count){
 					int before = balesGO.Count;
 					for(int i = shown.Count; i<c.amount; i++){
-						GameObject newBale = (GameObject)Instantiate(Plants.GetInstance().baleObject,showElements[idx % showElements.Length].position,showElements[idx % showElements.Length].rotation);
+						GameObject newBale = Instantiate(Plants.GetInstance().baleObject,showElements[idx % showElements.Length].position,showElements[idx % showElements.Length].rotation);
 						newBale.transform.parent = showElements[idx % showElements.Length];
 						balesGO.Add(newBale);
 

@@ -90,7 +90,7 @@ public class CargoShow : MonoBehaviour {
 
             // Rounded up so any non-zero fill lights at least one element: 4 elements at 30% gives
             // ceil(1.2) = 2.
-            int value = Mathf.CeilToInt(Mathf.Lerp(0, (float)showElements.Length, tool.GetCapacityPercent() / 100f));
+            int value = Mathf.CeilToInt(Mathf.Lerp(0, showElements.Length, tool.GetCapacityPercent() / 100f));
             for (int i = 0; i < showElements.Length; i++)
             {
                 if (i < value)

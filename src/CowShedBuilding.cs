@@ -128,7 +128,7 @@ public class CowShedBuilding : FarmBuilding
 		get {
 			if(GetMaxCapacity()>0 && GetCurrentCapacity()>0)
 			{
-				return ((float)GetCurrentCapacity()/(float)GetMaxCapacity())*100;
+				return ((float)GetCurrentCapacity()/GetMaxCapacity())*100;
 			}
 			return 0;
 		}

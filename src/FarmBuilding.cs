@@ -297,7 +297,7 @@ public class FarmBuilding : ScriptableObject
             {
                 if (GetCurrentCapacity() > 0)
                 {
-                    return ((float)GetCurrentCapacity() / (float)GetMaxCapacity()) * 100f;
+                    return ((float)GetCurrentCapacity() / GetMaxCapacity()) * 100f;
                 }
             }
             return 0;

@@ -37,12 +37,7 @@ public class FarmBuildingUpgrade : Inapp
     /// </summary>
     public static FarmBuildingUpgrade GetUpgrade(string upgradeName)
     {
-        FarmBuildingUpgrade upgrade = Resources.Load("BuildingUpgrades/" + upgradeName, typeof(FarmBuildingUpgrade)) as FarmBuildingUpgrade;
-        if (upgrade != null)
-        {
-            return upgrade;
-        }
-        return null;
+        return Resources.Load("BuildingUpgrades/" + upgradeName, typeof(FarmBuildingUpgrade)) as FarmBuildingUpgrade;
     }
 
     /// <summary>

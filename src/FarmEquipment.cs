@@ -305,9 +305,9 @@ public abstract class FarmEquipment : MonoBehaviour
 					child.cargo.Remove (cp);
 				}
 			} else {
-				// The division is integer before the cast, so the rounding never changes the
-				// result: 10 / 3 gives 3.
-				removedNum = Mathf.RoundToInt ((float)(maxCapacity / cp.farmProdut.weight));
+				// The division is integer, so the rounding never changes the result: 10 / 3 gives
+				// 3.
+				removedNum = Mathf.RoundToInt (maxCapacity / cp.farmProdut.weight);
 				cp.amount -= removedNum;
 			}
 			EventsManager.GetInstance ().VehicleCapacityChanged (this);
@@ -350,7 +350,7 @@ public abstract class FarmEquipment : MonoBehaviour
 	public int GetCapacityPercent(){
 		if (GetCapacity () > 0 && GetMaxCapacity () > 0) {
 			// This equals used / max * 100, rounded: 30 of 120 gives 25.
-			return Mathf.RoundToInt (100f / ((float)GetMaxCapacity () / (float)GetCapacity ()));
+			return Mathf.RoundToInt (100f / ((float)GetMaxCapacity () / GetCapacity ()));
 		}
 		return 0;
 	}

@@ -92,8 +92,7 @@ public class Fields : MonoBehaviour {
 			binary.Binder = new SaveDataBinder();
 			using (FileStream fs = File.Open(Application.persistentDataPath + "/field_bales"+GameController.getInstance().currentSlot+".mg", FileMode.Open))
 			{
-				List<Bale.BaleData> _bales = (List<Bale.BaleData>)binary.Deserialize(fs);
-				bales = _bales ;
+				bales = (List<Bale.BaleData>)binary.Deserialize(fs);
 
 				GameObject _baleObject;
 				foreach(Bale.BaleData baleData in bales) {

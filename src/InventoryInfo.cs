@@ -72,10 +72,10 @@ public class InventoryInfo : MonoBehaviour {
 			{
 				foreach(CargoProduct cargo in Player.GetInstance().activeVehicle.cargo)
 				{
-					RectTransform item = (RectTransform)Instantiate(inventoryItem);
+					RectTransform item = Instantiate(inventoryItem);
 					item.SetParent(content.GetComponent<RectTransform>());
 					// SetParent keeps world scale by default, so local scale is reset to one.
-					item.GetComponent<RectTransform>().localScale = Vector3.one;
+					item.localScale = Vector3.one;
 					item.GetComponent<InventoryItem>().farmProduct = cargo.farmProdut;
 					// The label is the amount followed by the product's unit text.
 					item.GetComponent<InventoryItem>().farmProductFill = cargo.amount+cargo.farmProdut.unit;
@@ -89,9 +89,9 @@ public class InventoryInfo : MonoBehaviour {
 				{
 					foreach(CargoProduct cargo in item.cargo)
 					{
-						RectTransform itm = (RectTransform)Instantiate(inventoryItem);
+						RectTransform itm = Instantiate(inventoryItem);
 						itm.SetParent(content.GetComponent<RectTransform>());
-						itm.GetComponent<RectTransform>().localScale = Vector3.one;
+						itm.localScale = Vector3.one;
 						itm.GetComponent<InventoryItem>().farmProduct = cargo.farmProdut;
 						itm.GetComponent<InventoryItem>().farmProductFill = cargo.amount.ToString();
 						itm.GetComponent<InventoryItem>().RefreshBox();

@@ -35,7 +35,6 @@ public class MapAccordion : MonoBehaviour {
 		}
 
 		if (Player.GetInstance () != null) {
-			Transform player = Player.GetInstance ().gameObject.GetComponent<Transform> ();
 			Vector3 playerPosition = Player.GetInstance ().GetPosition ();
 			Vector3 rotation = Player.GetInstance ().GetRotation ();
 			// Map point is x = -730 + 2.15 × world x, y = -640 + 2.15 × world z. World (100, 200)

@@ -175,7 +175,7 @@ public class ProductDealerBox : MonoBehaviour
 				slider.maxValue = Mathf.FloorToInt(((Player.GetInstance ().GetActiveVehicle ().GetCurrentCapacity () / product.weight) + cp.amount));
 				// Starts at the current cargo amount, so moving the slider below it means
 				// unloading and above it means loading.
-				slider.value = (float)cp.amount;
+				slider.value = cp.amount;
 				unloadButton.SetActive (true);
 			} else {
 				slider.value = 0;
@@ -216,7 +216,7 @@ public class ProductDealerBox : MonoBehaviour
 				// Same range as the farm box: free units plus units already carried, starting at
 				// the carried amount.
 				slider.maxValue = Mathf.FloorToInt(((Player.GetInstance ().GetActiveVehicle ().GetCurrentCapacity () / product.weight) + cp.amount));
-				slider.value = (float)cp.amount;
+				slider.value = cp.amount;
 
 
 				// Buying only pays for the part above what is already carried; selling only covers
@@ -397,7 +397,7 @@ public class ProductDealerBox : MonoBehaviour
 			// Kept in a field because cargo is added later in purchaseSuccessful, not here.
 			buyNum = num;
 			if (buyNum > 0)
-				MGPaymentSystem.getInstance().buyItem((Inapp)product, Mathf.FloorToInt(num / product.unit_pack), this.gameObject);
+				MGPaymentSystem.getInstance().buyItem(product, Mathf.FloorToInt(num / product.unit_pack), this.gameObject);
 		}
 		UpdateSliderRange (Player.GetInstance ().GetActiveVehicle ());
 		

@@ -22,13 +22,13 @@ public class SelectGenericPopup : MonoBehaviour {
 		}
 
 		foreach (FarmProduct product in products) {
-			RectTransform pBox = (RectTransform)Instantiate (productBox);
+			RectTransform pBox = Instantiate (productBox);
 			// The copy wakes with the template's settings, so it stays off until it has its own and
 			// then subscribes by its own boxType.
 			pBox.gameObject.SetActive (false);
 			pBox.SetParent (content.GetComponent<RectTransform>());
 			// SetParent keeps world scale, so local scale is reset to one.
-			pBox.GetComponent<RectTransform>().localScale = Vector3.one;
+			pBox.localScale = Vector3.one;
 			ProductDealerBox pd = pBox.GetComponent<ProductDealerBox> ();
 			pd.product = product;
 			pd.boxType=boxType;

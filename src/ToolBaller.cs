@@ -77,11 +77,11 @@ public class ToolBaller : Tool {
             {
                 if (baleType == Plant.PlantTypes.GRASS)
                 {
-                    bale = (GameObject)Instantiate(Plants.GetInstance().grassBaleObject, baleSpawnPosition.position, baleSpawnPosition.rotation);
+                    bale = Instantiate(Plants.GetInstance().grassBaleObject, baleSpawnPosition.position, baleSpawnPosition.rotation);
                 }
                 else
                 {
-                    bale = (GameObject)Instantiate(Plants.GetInstance().baleObject, baleSpawnPosition.position, baleSpawnPosition.rotation);
+                    bale = Instantiate(Plants.GetInstance().baleObject, baleSpawnPosition.position, baleSpawnPosition.rotation);
                 }
                 bale.transform.parent = gameObject.transform;
                 hasBale = true;
