@@ -9,10 +9,15 @@ public class BaleLoader : MonoBehaviour {
 	public CargoBaleShow baleShow;
 	public Transform arm;
 	public float armRotation;
-	public int balesReadyCount;	public int armDirection = 1;	private bool isRotation;	public AnimationPath mover;
+	public int balesReadyCount;
+	public int armDirection = 1;
+	private bool isRotation;
+	public AnimationPath mover;
 	public AnimationPath path;
 	public AnimationCurve curve;
-	private float loaderHeight;	public List<Bale> bales = new List<Bale>();	public List<BaleLoad> balesLoaded = new List<BaleLoad>();
+	private float loaderHeight;
+	public List<Bale> bales = new List<Bale>();
+	public List<BaleLoad> balesLoaded = new List<BaleLoad>();
 	public List<BaleLoad> balesCargo = new List<BaleLoad>();
 
 	void OnCollisionEnter(Collision col) {		
@@ -114,16 +119,21 @@ public class BaleLoader : MonoBehaviour {
 					baleCargo.time = 0f;
 					baleCargo.startPosition = baleCargo.bale.transform.localPosition;	
 				}else {
-					float dist = baleCargo.bale.transform.InverseTransformPoint(path.GetPoint(baleCargo.currentPosition).transform.position).y;
-					Vector3 direction = baleCargo.bale.transform.InverseTransformPoint(path.GetPoint(baleCargo.currentPosition).transform.position).normalized;					baleCargo.bale.transform.rotation = mover.GetPoint(baleCargo.currentPosition).transform.rotation;
-					baleCargo.bale.transform.position += baleCargo.bale.transform.up * Time.deltaTime / 4f;					baleCargo.time += Time.deltaTime;		
+					baleCargo.bale.transform.rotation = mover.GetPoint(baleCargo.currentPosition).transform.rotation;
+					baleCargo.bale.transform.position += baleCargo.bale.transform.up * Time.deltaTime / 4f;
+					baleCargo.time += Time.deltaTime;
 				}
-			}	
+			}
 		}
 		foreach(BaleLoad baleLoad in balesLoaded) {
-			if(baleLoad.isLoading) {				Vector3 pos = path.GetPoint(baleLoad.currentPosition).transform.position;				baleLoad.bale.transform.position = pos;
+			if(baleLoad.isLoading) {
+				baleLoad.bale.transform.position = path.GetPoint(baleLoad.currentPosition).transform.position;
 				baleLoad.bale.transform.rotation = path.GetPoint(baleLoad.currentPosition).transform.rotation;
-			}			if(baleLoad.isActive){				if(baleLoad.time >= 1f ) {					baleLoad.isMoving = false;					if(!path.HasNextPoint(baleLoad.currentPosition + 1, balesReadyCount)) {						
+			}
+			if(baleLoad.isActive){
+				if(baleLoad.time >= 1f ) {
+					baleLoad.isMoving = false;
+					if(!path.HasNextPoint(baleLoad.currentPosition + 1, balesReadyCount)) {
 						// A bale with no next point, given how many are ready, stops and counts as
 						// ready. At a loading point it also waits to be lifted.
 						AnimationPoint currentPoint = path.GetPoint(baleLoad.currentPosition);
@@ -138,12 +148,38 @@ public class BaleLoader : MonoBehaviour {
 							}
 							continue;
 						}
-						balesReadyCount++;						
-						// The first segment starts from the bale's current pose, later segments
-						// from the previous path point. time is the lerp fraction, so each segment
-						// takes about one second.
-						baleLoad.isActive = false;						continue;					}					baleLoad.currentPosition++;				}				AnimationPoint nextPoint = path.GetPoint(baleLoad.currentPosition);									if(!baleLoad.isMoving) {											if(baleLoad.currentPosition == 0) {							baleLoad.startPosition = baleLoad.bale.transform.position;							baleLoad.startRotation = baleLoad.bale.transform.rotation;														if(!path.HasNextPoint(baleLoad.currentPosition + 1, balesReadyCount) ) {								baleLoad.isActive = false;							}						}else {							baleLoad.startPosition = path.GetPoint(baleLoad.currentPosition - 1).transform.position;							baleLoad.startRotation = path.GetPoint(baleLoad.currentPosition - 1).transform.rotation;						}						
-						baleLoad.isMoving = true;						baleLoad.time = 0f;					}										if(baleLoad.isActive) {						baleLoad.time += Time.deltaTime;						baleLoad.bale.transform.position = Vector3.Lerp(baleLoad.startPosition, nextPoint.transform.position, baleLoad.time );						baleLoad.bale.transform.rotation = Quaternion.Slerp(baleLoad.startRotation, nextPoint.transform.rotation, baleLoad.time );					}			}		}			}	
+						balesReadyCount++;
+						baleLoad.isActive = false;
+						continue;
+					}
+					baleLoad.currentPosition++;
+				}
+				AnimationPoint nextPoint = path.GetPoint(baleLoad.currentPosition);
+				// The first segment starts from the bale's current pose, later segments
+				// from the previous path point. time is the lerp fraction, so each segment
+				// takes about one second.
+				if(!baleLoad.isMoving) {
+					if(baleLoad.currentPosition == 0) {
+						baleLoad.startPosition = baleLoad.bale.transform.position;
+						baleLoad.startRotation = baleLoad.bale.transform.rotation;
+						if(!path.HasNextPoint(baleLoad.currentPosition + 1, balesReadyCount) ) {
+							baleLoad.isActive = false;
+						}
+					}else {
+						baleLoad.startPosition = path.GetPoint(baleLoad.currentPosition - 1).transform.position;
+						baleLoad.startRotation = path.GetPoint(baleLoad.currentPosition - 1).transform.rotation;
+					}
+					baleLoad.isMoving = true;
+					baleLoad.time = 0f;
+				}
+				if(baleLoad.isActive) {
+					baleLoad.time += Time.deltaTime;
+					baleLoad.bale.transform.position = Vector3.Lerp(baleLoad.startPosition, nextPoint.transform.position, baleLoad.time );
+					baleLoad.bale.transform.rotation = Quaternion.Slerp(baleLoad.startRotation, nextPoint.transform.rotation, baleLoad.time );
+				}
+			}
+		}
+	}
 
 	IEnumerator Move() {
 		// After 1 s every cargo bale starts its next step.
@@ -156,8 +192,14 @@ public class BaleLoader : MonoBehaviour {
 		isRotation = true;
 	}
 	public class BaleLoad {	
-		public int currentPosition;		public Bale bale;		public float time;		public Vector3 startPosition = Vector3.zero;
-		public Quaternion startRotation = Quaternion.identity;		public bool isActive = true;		public bool isMoving;		public bool isLoading;
+		public int currentPosition;
+		public Bale bale;
+		public float time;
+		public Vector3 startPosition = Vector3.zero;
+		public Quaternion startRotation = Quaternion.identity;
+		public bool isActive = true;
+		public bool isMoving;
+		public bool isLoading;
 		public bool isLoaded;
 	}
 }

@@ -24,7 +24,8 @@ public class FakeWheel : MonoBehaviour {
 				if(oldPosition != Vector3.zero ) {
 					// Frame displacement × 8000 × deltaTime gives degrees. For example, 0.01 units
 					// at deltaTime 0.02 gives 1.6°.
-					float distance = (_rigidbody.transform.position - oldPosition).magnitude * 8000f;					foreach(Transform wheel in fakeWheels){
+					float distance = (_rigidbody.transform.position - oldPosition).magnitude * 8000f;
+					foreach(Transform wheel in fakeWheels){
 						wheel.Rotate( distance * Time.deltaTime, 0,0 );
 					}
 				}
