@@ -21,7 +21,7 @@ public class FieldToolTests
 	}
 
 	[Fact]
-	public void Job06_FieldLoadAndSave()
+	public void FieldLoadAndSave()
 	{
 		using (World w = new World())
 		{
@@ -90,7 +90,7 @@ public class FieldToolTests
 	}
 
 	[Fact]
-	public void Job07_PlantsGrow()
+	public void PlantsGrow()
 	{
 		using (World w = new World())
 		{
@@ -136,7 +136,7 @@ public class FieldToolTests
 	}
 
 	[Fact]
-	public void Job09_Plow()
+	public void Plow()
 	{
 		using (World w = new World())
 		{
@@ -188,7 +188,7 @@ public class FieldToolTests
 	}
 
 	[Fact]
-	public void Job10_Seed()
+	public void Seed()
 	{
 		using (World w = new World())
 		{
@@ -248,7 +248,7 @@ public class FieldToolTests
 	}
 
 	[Fact]
-	public void Job11_Fertilize()
+	public void Fertilize()
 	{
 		using (World w = new World())
 		{
@@ -333,7 +333,7 @@ public class FieldToolTests
 	}
 
 	[Fact]
-	public void Job12_Harvest()
+	public void Harvest()
 	{
 		using (World w = new World())
 		{
@@ -411,7 +411,7 @@ public class FieldToolTests
 	}
 
 	[Fact]
-	public void Job13_Windrow()
+	public void Windrow()
 	{
 		using (World w = new World())
 		{
@@ -452,7 +452,7 @@ public class FieldToolTests
 	}
 
 	[Fact]
-	public void Job14_Ted()
+	public void Tedder_SpreadsGrass()
 	{
 		using (World w = Ted(T.GRASS, 7, 18))
 		{
@@ -489,7 +489,7 @@ public class FieldToolTests
 	[Theory]
 	[InlineData(T.WHEAT)]
 	[InlineData(T.CORN)]
-	public void Job15_Bale(T crop)
+	public void Bale(T crop)
 	{
 		using (World w = new World())
 		{
@@ -556,7 +556,7 @@ public class FieldToolTests
 	}
 
 	[Fact]
-	public void Job16_LoadGrassAndStraw()
+	public void LoadGrassAndStraw()
 	{
 		using (World w = new World())
 		{

@@ -30,7 +30,7 @@ public class SlotTests
 	}
 
 	[Fact]
-	public void Job01_NewGameSlot()
+	public void NewGameSlot()
 	{
 		using (World w = new World())
 		{
@@ -51,7 +51,7 @@ public class SlotTests
 	}
 
 	[Fact]
-	public void Job02_ListAndChooseASlot()
+	public void ListAndChooseASlot()
 	{
 		using (World w = new World())
 		{
@@ -87,7 +87,7 @@ public class SlotTests
 	}
 
 	[Fact]
-	public void Job03_DeleteASlot()
+	public void DeleteASlot()
 	{
 		using (World w = new World())
 		{

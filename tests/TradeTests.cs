@@ -87,7 +87,7 @@ public class TradeTests
 	}
 
 	[Fact]
-	public void Job25_BuildingPopup()
+	public void BuildingPopup()
 	{
 		using (World w = new World())
 		{
@@ -159,10 +159,10 @@ public class TradeTests
 	}
 
 	/// <summary>
-	/// Mend 4: a slider at 27 with packs of 10 pays for 2 packs and loads 20.
+	/// A slider at 27 with packs of 10 pays for 2 packs and loads 20.
 	/// </summary>
 	[Fact]
-	public void Job26_StoreBuyAndSell()
+	public void StoreBuyAndSell()
 	{
 		using (World w = new World())
 		{
@@ -190,7 +190,7 @@ public class TradeTests
 	}
 
 	[Fact]
-	public void Job27_LoadAndUnloadAtBuilding()
+	public void LoadAndUnloadAtBuilding()
 	{
 		using (World w = new World())
 		{
@@ -238,7 +238,7 @@ public class TradeTests
 	}
 
 	[Fact]
-	public void Job28_SellBuildingStock()
+	public void SellBuildingStock()
 	{
 		using (World w = new World())
 		{
@@ -261,7 +261,7 @@ public class TradeTests
 	}
 
 	[Fact]
-	public void Job29_LoadSeed()
+	public void LoadSeed()
 	{
 		using (World w = new World())
 		{
@@ -296,7 +296,7 @@ public class TradeTests
 	}
 
 	[Fact]
-	public void Job30_BuildingCapacityAndUpgrades()
+	public void BuildingCapacityAndUpgrades()
 	{
 		using (World w = new World())
 		{
@@ -328,7 +328,7 @@ public class TradeTests
 	}
 
 	[Fact]
-	public void Job31_AnimalsProduce()
+	public void AnimalsProduce()
 	{
 		using (World w = new World())
 		{
@@ -344,7 +344,7 @@ public class TradeTests
 	}
 
 	[Fact]
-	public void Job32_PricesAndPriceEvents()
+	public void PricesAndPriceEvents()
 	{
 		using (World w = new World())
 		{
@@ -376,7 +376,7 @@ public class TradeTests
 	}
 
 	[Fact]
-	public void Job34_SellGoodsByMap()
+	public void SellGoodsByMap()
 	{
 		using (World w = new World())
 		{
@@ -490,7 +490,7 @@ public class TradeTests
 	}
 
 	/// <summary>
-	/// Mend 7: no coin changes after the new run starts.
+	/// No coin changes after the new run starts.
 	/// </summary>
 	[Fact]
 	public void CapacityUpgradeFromEarlierRunCountsOnLoad()
@@ -536,7 +536,7 @@ public class TradeTests
 	}
 
 	/// <summary>
-	/// Mend 1: the event on wheat changes the sell point's wheat price, not corn's.
+	/// The event on wheat changes the sell point's wheat price, not corn's.
 	/// </summary>
 	[Theory]
 	[InlineData(0f, 4, 28)]

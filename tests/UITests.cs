@@ -31,7 +31,7 @@ public class UITests
 	}
 
 	[Fact]
-	public void Job04_Settings()
+	public void SettingsReachTheMusicAndAreKept()
 	{
 		using (World w = new World())
 		{
@@ -60,7 +60,7 @@ public class UITests
 	}
 
 	[Fact]
-	public void Job05_MainMenuAndInfoLinks()
+	public void MainMenuAndInfoLinks()
 	{
 		using (World w = new World())
 		{
@@ -89,7 +89,7 @@ public class UITests
 	}
 
 	[Fact]
-	public void Job08_BuyAField()
+	public void BuyAField()
 	{
 		using (World w = new World())
 		{
@@ -136,7 +136,7 @@ public class UITests
 	}
 
 	[Fact]
-	public void Job33_Map()
+	public void Map()
 	{
 		using (World w = new World())
 		{
@@ -179,7 +179,7 @@ public class UITests
 	}
 
 	[Fact]
-	public void Job35_Newspaper()
+	public void Newspaper()
 	{
 		using (World w = new World())
 		{
@@ -205,7 +205,7 @@ public class UITests
 	}
 
 	[Fact]
-	public void Job36_Notifications()
+	public void Notifications()
 	{
 		using (World w = new World())
 		{
@@ -227,7 +227,7 @@ public class UITests
 	}
 
 	[Fact]
-	public void Job37_Tutorial()
+	public void Tutorial()
 	{
 		using (World w = new World())
 		{
@@ -246,7 +246,7 @@ public class UITests
 	}
 
 	[Fact]
-	public void Job38_FarmAssistants()
+	public void FarmAssistantsAreSavedAndLoaded()
 	{
 		using (World w = new World())
 		{
@@ -268,7 +268,7 @@ public class UITests
 	}
 
 	[Fact]
-	public void Job39_RestorePurchases()
+	public void RestorePurchases()
 	{
 		using (World w = new World())
 		{

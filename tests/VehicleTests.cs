@@ -42,7 +42,7 @@ public class VehicleTests
 	}
 
 	[Fact]
-	public void Job17_LoadBales()
+	public void LoadBales()
 	{
 		using (World w = new World())
 		{
@@ -115,7 +115,7 @@ public class VehicleTests
 	}
 
 	[Fact]
-	public void Job18_DriveAndHitch()
+	public void DriveAndHitch()
 	{
 		using (World w = new World())
 		{
@@ -148,7 +148,7 @@ public class VehicleTests
 	}
 
 	[Fact]
-	public void Job19_ToolActions()
+	public void ToolActions()
 	{
 		using (World w = new World())
 		{
@@ -180,7 +180,7 @@ public class VehicleTests
 	}
 
 	[Fact]
-	public void Job20_CargoAndItsDisplay()
+	public void CargoAndItsDisplay()
 	{
 		using (World w = new World())
 		{
@@ -226,7 +226,7 @@ public class VehicleTests
 	}
 
 	[Fact]
-	public void Job21_VehicleSaveAndRestore()
+	public void VehicleSaveAndRestore()
 	{
 		using (World w = new World())
 		{
@@ -259,7 +259,7 @@ public class VehicleTests
 	}
 
 	[Fact]
-	public void Job22_AIDriving()
+	public void AIDriving()
 	{
 		using (World w = new World())
 		{
@@ -294,7 +294,7 @@ public class VehicleTests
 	}
 
 	[Fact]
-	public void Job23_BuildingTriggers()
+	public void BuildingTriggers()
 	{
 		using (World w = new World())
 		{
@@ -338,7 +338,7 @@ public class VehicleTests
 	}
 
 	[Fact]
-	public void Job24_FuelDealer()
+	public void FuelDealer()
 	{
 		using (World w = new World())
 		{
@@ -402,7 +402,7 @@ public class VehicleTests
 	}
 
 	[Fact]
-	public void Mend3_OnlyTheFirstChildWithCapacityTakesTheLoad()
+	public void OnlyTheFirstChildWithCapacityTakesTheLoad()
 	{
 		using (World w = new World())
 		{
@@ -423,7 +423,7 @@ public class VehicleTests
 	/// The truck takes wheat of weight 2 while a whole unit fits: 12 into 25.
 	/// </summary>
 	[Fact]
-	public void Mend2_BarnGivesNothingToAVehicleThatTakesNone()
+	public void BarnGivesNothingToAVehicleThatTakesNone()
 	{
 		using (World w = new World())
 		{
