@@ -305,8 +305,7 @@ public abstract class FarmEquipment : MonoBehaviour
 					child.cargo.Remove (cp);
 				}
 			} else {
-				// The division is integer, so the rounding never changes the result: 10 / 3 gives
-				// 3.
+				// The division is integer, so rounding never changes the result: 10 / 3 gives 3.
 				removedNum = Mathf.RoundToInt (maxCapacity / cp.farmProdut.weight);
 				cp.amount -= removedNum;
 			}
